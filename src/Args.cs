@@ -263,7 +263,7 @@ namespace DevExpress.Maui.DataGrid {
         public object Item { get { return dataArgs.Row; } }
         public int RowHandle { get { return dataArgs.RowHandle; } }
         public int GroupRowHandle { get { return dataArgs.GroupRowHandle; } }
-        public DevExpress.Maui.Core.DataSummaryProcess SummaryProcess { get { return dataArgs.SummaryProcess; } }
+        public DevExpress.Maui.Core.DataSummaryProcess SummaryProcess { get { return (DevExpress.Maui.Core.DataSummaryProcess)dataArgs.SummaryProcess; } }
         /// <summary>
         /// TotalValue and TotalValueReady write through to the wrapped data arguments, so the
         /// handler's result reaches the summary calculation.

@@ -44,7 +44,7 @@ namespace DevExpress.Maui.DataGrid {
         /// </summary>
         [Obsolete("Use EditorFilterConditionProperty instead.")]
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        public static readonly BindableProperty EditorFilterModeProperty = BindingUtils.Instance.CreateBindableProperty<ComboBoxColumn, FilterMode>((t) => t.EditorFilterMode, FilterMode.Default, BindingMode.OneWay,
+        public static readonly BindableProperty EditorFilterModeProperty = BindingUtils.Instance.CreateBindableProperty<ComboBoxColumn, FilterMode>((t) => t.EditorFilterMode, DevExpress.Maui.Editors.FilterMode.Default, BindingMode.OneWay,
             propertyChanged: (x, o, n) => ((ComboBoxColumn)x).EditorFilterCondition = ((FilterMode)n).ToFilterCondition());
         [Obsolete("Use EditorFilterCondition instead.")]
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]

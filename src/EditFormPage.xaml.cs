@@ -65,7 +65,7 @@ namespace DevExpress.Maui.DataGrid {
         /// compare the two.
         /// </summary>
         internal ValidateCellEventArgs RaiseValidateCell(string propertyName, object value) {
-            var e = new DataGridValidationEventArgs();
+            var e = new ValidateCellEventArgs();
             e.Set(value, ViewModel.Values[propertyName], ViewModel.Item, propertyName, ViewModel.CellIndex.RowHandle);
             ValidateCell?.Invoke(this, e);
             return e;

@@ -127,7 +127,7 @@ namespace DevExpress.Maui.DataGrid {
             // view opens.
             InputHelper.FocusFirstFocusable(editableView, true);
         }
-        internal override void Accept(IGridColumnVisitor visitor) {
+        internal override void Accept(Internal.IGridColumnVisitor visitor) {
             visitor.Visit(this);
         }
     }

@@ -41,7 +41,7 @@ namespace DevExpress.Maui.DataGrid {
 		/// </summary>
 		protected override DataFilterCondition DefaultAutoFilterCondition {
 			get {
-				if(FilterMode != DataFilterMode.Default) return DataFilterCondition.Equal;
+				if(FilterMode != DataFilterMode.Default) return DataFilterCondition.Equals;
 				return DataFilterCondition.Month;
 			}
 		}

@@ -18,10 +18,10 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		/// is set last, so UpdateNativeView ignores calls made before the control exists.
 		/// </summary>
 		protected override GridControl CreatePlatformView() {
-			gridControl = new GridControl(Context);
+			gridControl = new GridControl(MauiContext.Context);
 			var viewController = new GridViewController(gridControl);
 			VirtualView.SetGridView(viewController);
-			ModelFactory.UpdateSettings(VirtualView, gridControl, Context);
+			ModelFactory.UpdateSettings(VirtualView, gridControl, MauiContext.Context);
 			isViewCreated = true;
 			return gridControl;
 		}
@@ -30,7 +30,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		/// </summary>
 		internal void UpdateNativeView() {
 			if(isViewCreated) {
-				ModelFactory.UpdateSettings(VirtualView, gridControl, Context);
+				ModelFactory.UpdateSettings(VirtualView, gridControl, MauiContext.Context);
 			}
 		}
 		protected override void ConnectHandler(GridControl nativeView) {

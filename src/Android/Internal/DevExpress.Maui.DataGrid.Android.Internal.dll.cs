@@ -14,6 +14,7 @@ using DevExpress.Maui.Core.Internal;
 using DevExpress.Maui.DataGrid.Internal;
 
 namespace DevExpress.Maui.DataGrid.Android.Internal {
+    using AppearanceBase = global::DevExpress.Android.Grid.Models.Appearance.AppearanceBase;
     public class DragPreviewTemplateProvider : ViewProviderBase, IDragPreviewTemplateProvider {
         public DragPreviewTemplateProvider(Context context, DataGridView dataGridView)
             : base(context, dataGridView) {

@@ -13,6 +13,9 @@ using XamarinTextAlignment = Microsoft.Maui.TextAlignment;
 
 namespace DevExpress.Maui.DataGrid.Android.Internal
 {
+    using CellAppearance = global::DevExpress.Android.Grid.Models.Appearance.CellAppearance;
+    using CellAppearanceBase = global::DevExpress.Android.Grid.Models.Appearance.CellAppearanceBase;
+    using AppearanceBase = global::DevExpress.Android.Grid.Models.Appearance.AppearanceBase;
     /// <summary>
     /// Maps the grid's cross-platform appearance values onto native Android grid models; every
     /// length goes through DXToPixels and is truncated toward zero by the int cast.
