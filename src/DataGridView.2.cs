@@ -200,6 +200,7 @@ namespace DevExpress.Maui.DataGrid {
             CellAppearanceProperty = registrar.Create<CellAppearance>(x => x.CellAppearance).WhenChanged((it, oldValue, newValue) => it.OnItemAppearanceChanged(oldValue, newValue)).AsProperty();
             GroupRowAppearanceProperty = registrar.Create<GroupRowAppearance>(x => x.GroupRowAppearance).WhenChanged((it, oldValue, newValue) => it.OnItemAppearanceChanged(oldValue, newValue)).AsProperty();
             TotalSummaryAppearanceProperty = registrar.Create<TotalSummaryAppearance>(x => x.TotalSummaryAppearance).WhenChanged((it, oldValue, newValue) => it.OnItemAppearanceChanged(oldValue, newValue)).AsProperty();
+            DisplayTextHelper.Instance.Localizer = id => GridLocalizer.GetString(Enum.Parse<GridStringId>(id));
         }
         #endregion static
     }

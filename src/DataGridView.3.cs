@@ -554,13 +554,14 @@ namespace DevExpress.Maui.DataGrid {
         }
         /// <summary>
         /// lockOnColumnsCollectionChanged lets a batch of column changes skip this rebuild of
-        /// visible and unbound columns.
+        /// visible and unbound columns and of the columns' auto filters.
         /// </summary>
         void OnColumnsCollectionChanged() {
             if(lockOnColumnsCollectionChanged)
                 return;
             UpdateVisibleColumns();
             data.UpdateUnboundColumns();
+            Filter.Apply();
         }
         /// <summary>
         /// Location comes from the collection the item is added to, whatever was set on the item

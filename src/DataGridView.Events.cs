@@ -394,7 +394,7 @@ namespace DevExpress.Maui.DataGrid {
         object IGridDataProvider.GetCellValue(string fieldName, int rowIndex) => GetCellValue(GetRowHandleByVisibleIndex(rowIndex), fieldName);
         string IGridDataProvider.GetCellDisplayText(string fieldName, int visibleIndex) => GetCellDisplayText(GetRowHandleByVisibleIndex(visibleIndex), fieldName);
         Type IGridDataProvider.GetColumnType(string fieldName) {
-            var type = Columns[fieldName]?.FieldType ?? typeof(object);
+            var type = Columns[fieldName]?.GetColumnDataType() ?? typeof(object);
             return Nullable.GetUnderlyingType(type) ?? type;
         }
         string IGridDataProvider.GetDisplayText(object value, string fieldName, int rowIndex) => GetCellDisplayText(value, GetRowHandleByVisibleIndex(rowIndex), fieldName);

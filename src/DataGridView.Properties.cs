@@ -184,6 +184,8 @@ namespace DevExpress.Maui.DataGrid {
 
         #region property changes
         void OnSortModeChanged(GridSortMode oldValue, GridSortMode newValue) {
+            // The old manager stops listening before the new one rewrites the columns' sort settings.
+            SortingColumnManager = null;
             SortingColumnManager = SortingColumnManager.Create(Columns, data, newValue, IsInitialized);
         }
         /// <summary>
@@ -293,6 +295,7 @@ namespace DevExpress.Maui.DataGrid {
                     break;
                 case nameof(GridColumn.AutoFilterValue):
                 case nameof(GridColumn.AutoFilterCondition):
+                case nameof(GridColumn.FilterMode):
                     Filter.Apply();
                     break;
                 case nameof(GridColumn.AllowAutoFilter):
@@ -434,10 +437,11 @@ namespace DevExpress.Maui.DataGrid {
             data.UpdateGroupSummaries();
             GridView?.UpdateRows();
         }
+        // Group rows hold copies of the summaries, so a new format is copied to them again.
         void OnGroupSummaryPropertyChanged(object sender, PropertyChangedEventArgs e) {
-            if(IsSummaryCalculationProperty(e.PropertyName))
+            if(IsSummaryCalculationProperty(e.PropertyName) || e.PropertyName == nameof(GridColumnSummary.DisplayFormat))
                 data.UpdateGroupSummaries();
-            else if(e.PropertyName != nameof(GridColumnSummary.DisplayFormat))
+            else
                 return;
             GridView?.UpdateRows();
         }

@@ -364,8 +364,8 @@ namespace DevExpress.Maui.DataGrid.Internal {
 			}
 		}
 		/// <summary>
-		/// CustomSummary gets Start, then Calculate for each row with its value, then Finalize; the
-		/// result is the TotalValue the handler left.
+		/// CustomSummary gets Start, then Calculate for each row with its value (skipped once the
+		/// handler sets TotalValueReady), then Finalize; the result is the TotalValue the handler left.
 		/// </summary>
 		object CalculateCustom(GridColumnSummary summary, int start, int count, int groupRowHandle) {
 			int current = -1;
@@ -375,7 +375,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 			};
 			grid.RaiseCustomSummary(e);
 			e.SummaryProcess = CustomSummaryProcess.Calculate;
-			for(int i = start; i < start + count; i++) {
+			for(int i = start; i < start + count && !e.TotalValueReady; i++) {
 				current = rows[i];
 				e.RowHandle = current;
 				e.Row = items[current];

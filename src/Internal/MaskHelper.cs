@@ -53,6 +53,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
                             result.Append(valueSymbol);
                             maskIndex++;
                             valueIndex++;
+                            break;
                         } else {
                             // Any other mismatch discards the rest of the value. With the mask
                             // above, "1a3" gives "1_-__".

@@ -77,6 +77,8 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		}
 		/// <summary>
 		/// Columns with an index but no order sort ascending; the rest keep their relative order.
+		/// An added column that has an index keeps it (XAML adds columns one by one before the
+		/// grid is initialized); the pass over all columns numbers them again.
 		/// </summary>
 		protected override void PrepareSorting(GridColumn addedColumn) {
 			if(Columns == null || IsProcessing)
@@ -87,7 +89,8 @@ namespace DevExpress.Maui.DataGrid.Internal {
 					column.SortOrder = DataSortOrder.Ascending;
 			}
 			IsProcessing = false;
-			ApplySortIndexes(GetSortedColumns());
+			if(addedColumn == null || addedColumn.SortIndex < 0)
+				ApplySortIndexes(GetSortedColumns());
 		}
 	}
 }

@@ -56,8 +56,13 @@ namespace DevExpress.Maui.DataGrid.Internal {
 			}
 			return null;
 		}
+		/// <summary>
+		/// A column that stops sorting leaves no sorted column; a grouped column's order does not
+		/// touch the sorted column.
+		/// </summary>
 		protected override void SortOrderChanged(GridColumn sender, DataSortOrder sortOrder) {
-			UpdateSortSettings(sender);
+			if(!sender.IsGrouped)
+				UpdateSortSettings(sortOrder == DataSortOrder.None ? null : sender);
 			GroupAndSortData();
 		}
 		/// <summary>

@@ -266,6 +266,7 @@ namespace DevExpress.Android.Grid {
 		public bool LoadMore() {
 			if(!IsLoadMoreEnabled || !Action.CanLoadMore())
 				return false;
+			IsRefreshing = true;
 			Action.LoadMore();
 			return true;
 		}

@@ -39,24 +39,30 @@ namespace DevExpress.Maui.Core.Internal {
 				return string.Format(CultureInfo.CurrentCulture, displayFormat, value);
 			return value is IFormattable formattable ? formattable.ToString(displayFormat, CultureInfo.CurrentCulture) : value.ToString();
 		}
-		// Without a summary format: "Count=3" and "Sum of Price=1,250.00" (the value in the column's format).
+		// The owner's localized strings by id name (Caption_Summary<Type>, TotalSummaryDisplayFormat, GroupSummaryDisplayFormat,
+		// GroupSummaryShortDisplayFormat, GroupSummaryCountDisplayFormat); the grid sets it.
+		public Func<string, string> Localizer { get; set; }
+		// Without a summary format, in the owner's formats: "Count: 3" and "Sum of Price: 1,250.00" (the value in the column's format).
 		public string GetGroupSummaryString(string columnDisplayFormat, string summaryDisplayFormat, string fieldName, DataSummaryType type, object value, string caption) {
 			return GetSummaryString(columnDisplayFormat, summaryDisplayFormat, type, value, caption ?? fieldName, true);
 		}
-		// Without a summary format: "Count=3" and "Sum=1,250.00".
+		// Without a summary format, in the owner's format: "Sum: 1,250.00".
 		public string GetTotalSummaryString(string columnDisplayFormat, string summaryDisplayFormat, string fieldName, DataSummaryType type, object value, string caption) {
 			return GetSummaryString(columnDisplayFormat, summaryDisplayFormat, type, value, caption ?? fieldName, false);
 		}
 		// A composite summary format gets the value as {0} and the column caption as {1}.
-		string GetSummaryString(string columnDisplayFormat, string summaryDisplayFormat, DataSummaryType type, object value, string caption, bool withCaption) {
+		string GetSummaryString(string columnDisplayFormat, string summaryDisplayFormat, DataSummaryType type, object value, string caption, bool isGroup) {
 			if(!string.IsNullOrEmpty(summaryDisplayFormat) && summaryDisplayFormat.Contains('{'))
 				return string.Format(CultureInfo.CurrentCulture, summaryDisplayFormat, value, caption);
 			string format = !string.IsNullOrEmpty(summaryDisplayFormat) ? summaryDisplayFormat : type == DataSummaryType.Count ? null : columnDisplayFormat;
 			string text = GetDisplayText(format, value);
-			if(type == DataSummaryType.None || type == DataSummaryType.Custom)
-				return text;
-			string name = type == DataSummaryType.Average ? "Avg" : type.ToString();
-			return withCaption && type != DataSummaryType.Count && !string.IsNullOrEmpty(caption) ? $"{name} of {caption}={text}" : $"{name}={text}";
+			string name = Localizer("Caption_Summary" + type);
+			if(!isGroup)
+				return string.Format(CultureInfo.CurrentCulture, Localizer("TotalSummaryDisplayFormat"), name, text);
+			if(type == DataSummaryType.Count)
+				return string.Format(CultureInfo.CurrentCulture, Localizer("GroupSummaryCountDisplayFormat"), text);
+			return string.IsNullOrEmpty(caption) ? string.Format(CultureInfo.CurrentCulture, Localizer("GroupSummaryShortDisplayFormat"), name, text)
+				: string.Format(CultureInfo.CurrentCulture, Localizer("GroupSummaryDisplayFormat"), name, caption, text);
 		}
 	}
 }

@@ -23,9 +23,9 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
         public View GetDragPreview(Context context, int rowIndex) {
             // Returns null when no template applies, so the grid falls back to its own preview.
             // The row data is fetched again for the view rather than reused.
-            var template = dataGridView.RowDragPreviewTemplate.SelectTemplate(dataGridView.GetRowData(rowIndex), dataGridView);
+            var template = dataGridView.RowDragPreviewTemplate.SelectTemplate(dataGridView.GetRowData(dataGridView.GetRowHandleByVisibleIndex(rowIndex)), dataGridView);
             if(template == null) return null;
-            return GetTemplatedView(template, dataGridView.GetRowData(rowIndex));
+            return GetTemplatedView(template, dataGridView.GetRowData(dataGridView.GetRowHandleByVisibleIndex(rowIndex)));
         }
     }
     public class ComplexEditViewProvider : Java.Lang.Object, IEditViewProvider {

@@ -79,9 +79,11 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
         /// <summary>
         /// A selector's container is recycled before one for the selected template is fetched, so
         /// the same container can come back. With no selected template, the fallback value becomes
-        /// the default label's binding context; the callers pass the cell value as text.
+        /// the default label's binding context; the callers pass the cell value as text. The fetched
+        /// container takes the recycled one's place in its parent.
         /// </summary>
         protected void UpdateContentCore(DXGridViewContainer container, DataTemplate dataTemplate, object? bindingContext, Func<object?, object?> getBindingContectIfTemplateNull, int rowIndex) {
+            var parent = container.Parent as ViewGroup;
             if(dataTemplate is DataTemplateSelector) {
                 RecycleViewCore(container);
             }
@@ -91,6 +93,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
             }
             if(dataTemplate is DataTemplateSelector) {
                 container = GetTemplatedView(selectedTemplate, null);
+                parent?.AddView(container);
             }
             container.Element.BindingContext = bindingContext;
         }
