@@ -307,7 +307,6 @@ namespace DevExpress.Maui.DataGrid {
                     break;
                 case nameof(GridColumn.FieldName):
                 case nameof(GridColumn.UnboundType):
-                case nameof(GridColumn.UnboundExpression):
                     data.UpdateUnboundColumns();
                     Filter.Apply();
                     GridView?.Rebuild();

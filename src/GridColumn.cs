@@ -45,7 +45,6 @@ namespace DevExpress.Maui.DataGrid {
         public static readonly BindableProperty AllowGroupProperty = BindingUtils.Instance.CreateBindableProperty<GridColumn, DefaultBoolean>(o => o.AllowGroup, DefaultBoolean.Default);
         public static readonly BindableProperty IsReadOnlyProperty = BindingUtils.Instance.CreateBindableProperty<GridColumn, bool>(o => o.IsReadOnly, false);
         public static readonly BindableProperty UnboundTypeProperty = BindingUtils.Instance.CreateBindableProperty<GridColumn, UnboundDataType>(o => o.UnboundType, UnboundDataType.Default);
-        public static readonly BindableProperty UnboundExpressionProperty = BindingUtils.Instance.CreateBindableProperty<GridColumn, string>(o => o.UnboundExpression, null);
         public static readonly BindableProperty DisplayFormatProperty = BindingUtils.Instance.CreateBindableProperty<GridColumn, string>(o => o.DisplayFormat, null);
         public static readonly BindableProperty AllowAutoFilterProperty = BindingUtils.Instance.CreateBindableProperty<GridColumn, bool>(o => o.AllowAutoFilter, true);
         public static readonly BindableProperty AutoFilterValueProperty = BindingUtils.Instance.CreateBindableProperty<GridColumn, object>(o => o.AutoFilterValue, null);
@@ -164,10 +163,6 @@ namespace DevExpress.Maui.DataGrid {
         public UnboundDataType UnboundType {
             get { return (UnboundDataType)GetValue(UnboundTypeProperty); }
             set { SetValue(UnboundTypeProperty, value); }
-        }
-        public string UnboundExpression {
-            get { return (string)GetValue(UnboundExpressionProperty); }
-            set { SetValue(UnboundExpressionProperty, value); }
         }
         /// <summary>
         /// Until it is set, the column type's own format applies (for example, the short date of a
@@ -298,7 +293,7 @@ namespace DevExpress.Maui.DataGrid {
         /// has no setter, or its values are computed from an unbound expression.
         /// </summary>
         public bool ActualIsReadOnly {
-            get { return IsReadOnly || IsParentReadOnly || FieldIsReadOnly || (IsUnbound && !string.IsNullOrEmpty(UnboundExpression)); }
+            get { return IsReadOnly || IsParentReadOnly || FieldIsReadOnly; }
         }
         internal DataGroupInterval ActualGroupInterval { get { return CalculateActualColumnGroupInterval(); } }
         internal Type FieldType { get; set; }

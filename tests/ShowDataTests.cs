@@ -152,12 +152,13 @@ public class ShowDataTests {
 	public void CustomTextsAndUnboundColumnsReadAndWrite() {
 		var grid = new DataGridView();
 		grid.Columns.Add(new NumberColumn { FieldName = "Total", DisplayFormat = "n1" });
-		grid.Columns.Add(new TextColumn { FieldName = "Big", UnboundType = UnboundDataType.Boolean, UnboundExpression = "[Total] > 100" });
+		grid.Columns.Add(new TextColumn { FieldName = "Big", UnboundType = UnboundDataType.Boolean });
 		grid.Columns.Add(new NumberColumn { FieldName = "Extra", UnboundType = UnboundDataType.Integer, DisplayFormat = "{0} pcs" });
 		grid.Columns.Add(new TextColumn { FieldName = "Note", UnboundType = UnboundDataType.String });
 		var extra = new Dictionary<int, object>();
 		var notes = new List<string>();
 		grid.CustomUnboundData += (s, e) => {
+			if(e.Column.FieldName == "Big") e.Value = ((Order)e.Item).Total > 100;
 			if(e.Column.FieldName != "Extra") return;
 			if(e.IsGetData) e.Value = extra.GetValueOrDefault(e.SourceIndex);
 			else extra[e.SourceIndex] = e.Value;

@@ -34,7 +34,6 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		readonly IDataGrid grid;
 		readonly List<object> items = new List<object>();
 		readonly Dictionary<object, bool> collapsedByGroupValue = new Dictionary<object, bool>();
-		readonly Dictionary<string, CriteriaOperator> parsedExpressions = new Dictionary<string, CriteriaOperator>();
 		object dataSource;
 		bool allowLiveDataShaping, autoExpandAllGroups = true, isSettingValue, pendingItemsChanged;
 		IList<GridColumn> sortColumns;
@@ -495,8 +494,8 @@ namespace DevExpress.Maui.DataGrid.Internal {
 			return IsDataRow(rowHandle) ? GetValue(rowHandle, fieldName) : null;
 		}
 		/// <summary>
-		/// An unbound column's value comes from its expression (converted to UnboundType) and then
-		/// from CustomUnboundData; a bound one from the item's property path ("A.B").
+		/// An unbound column's value comes from CustomUnboundData; a bound one from the item's
+		/// property path ("A.B").
 		/// </summary>
 		object GetValue(int sourceIndex, string fieldName) {
 			if(string.IsNullOrEmpty(fieldName))
@@ -504,17 +503,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 			var column = grid.Columns[fieldName];
 			if(column == null || !column.IsUnbound)
 				return GetPropertyValue(items[sourceIndex], fieldName);
-			object value = null;
-			if(!string.IsNullOrEmpty(column.UnboundExpression)) {
-				if(!parsedExpressions.TryGetValue(column.UnboundExpression, out var expression))
-					parsedExpressions[column.UnboundExpression] = expression = CriteriaOperator.TryParse(column.UnboundExpression);
-				try {
-					value = ConvertUnboundValue(expression?.Evaluate(name => name == fieldName ? null : GetValue(sourceIndex, name)), column.UnboundType);
-				} catch(Exception) {
-					value = null;
-				}
-			}
-			return grid.RaiseGetCustomUnboundColumnData(fieldName, sourceIndex, value);
+			return grid.RaiseGetCustomUnboundColumnData(fieldName, sourceIndex, null);
 		}
 		static object GetPropertyValue(object item, string path) {
 			foreach(var name in path.Split('.')) {
@@ -573,16 +562,6 @@ namespace DevExpress.Maui.DataGrid.Internal {
 			if(targetType == typeof(DateTime) && value is TimeSpan timeSpan)
 				return DateTime.MinValue.Add(timeSpan);
 			return Convert.ChangeType(value, targetType, CultureInfo.CurrentCulture);
-		}
-		static object ConvertUnboundValue(object value, UnboundDataType type) {
-			switch(type) {
-				case UnboundDataType.Integer: return value == null ? null : ConvertValue(value, typeof(int));
-				case UnboundDataType.Decimal: return value == null ? null : ConvertValue(value, typeof(decimal));
-				case UnboundDataType.DateTime: return value == null ? null : ConvertValue(value, typeof(DateTime));
-				case UnboundDataType.Boolean: return value == null ? null : ConvertValue(value, typeof(bool));
-				case UnboundDataType.String: return value?.ToString();
-				default: return value;
-			}
 		}
 		/// <summary>
 		/// The type and writability of a bound field, read from the first item or else from the
