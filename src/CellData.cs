@@ -14,15 +14,8 @@ namespace DevExpress.Maui.DataGrid {
 
         public CellIndex Index {
             get => index;
-            internal set {
-                if(SetProperty(ref index, value, nameof(Index))) {
-                    OnPropertyChanged(nameof(RowHandle));
-                    OnPropertyChanged(nameof(FieldName));
-                }
-            }
+            internal set => SetProperty(ref index, value, nameof(Index));
         }
-        public int RowHandle => index.RowHandle;
-        public string FieldName => index.FieldName;
         public object Item {
             get => item;
             internal set => SetProperty(ref item, value, nameof(Item));

@@ -250,7 +250,7 @@ namespace DevExpress.Maui.DataGrid {
             RaiseTap(rowHandle, column?.FieldName, element);
             switch(element) {
                 case DataGridElement.ColumnHeader:
-                    if(AllowSort && column != null && column.AllowSort != false)
+                    if(AllowSort && column != null && column.AllowSort)
                         column.SortOrder = column.SortOrder == DataSortOrder.Ascending ? DataSortOrder.Descending : DataSortOrder.Ascending;
                     break;
                 case DataGridElement.GroupRow:
@@ -414,10 +414,7 @@ namespace DevExpress.Maui.DataGrid {
                 GetGroupSummariesDisplayText(rowHandle, summaries), IsGroupCollapsed(rowHandle), summaries, column.ActualGroupInterval);
             return groupRowData;
         }
-        string[] IGridDataProvider.GetTotalSummary(int columnVisibleIndex) {
-            var column = GetColumnByVisibleIndex(columnVisibleIndex);
-            return column == null ? null : GetTotalSummariesCollection(column).ToArray();
-        }
+        string[] IGridDataProvider.GetTotalSummary(int columnVisibleIndex) => GetTotalSummariesCollection(GetColumnByVisibleIndex(columnVisibleIndex)).ToArray();
         bool IGridDataProvider.IsGroupRow(int rowIndex) => IsGroupRow(GetRowHandleByVisibleIndex(rowIndex));
         string IGridDataProvider.SetCellValue(string fieldName, int rowIndex, object value) => SetCellValueFromView(fieldName, rowIndex, value);
         string IGridDataProvider.GetCellErrorText(string fieldName, int visibleIndex) => GetCellError(fieldName, visibleIndex);

@@ -365,7 +365,7 @@ namespace DevExpress.Maui.DataGrid {
             var cellData = reuseCellData as CellData ?? new CellData();
             var value = GetCellValue(rowHandle, fieldName);
             cellData.Index = new CellIndex(rowHandle, fieldName);
-            cellData.Item = rowHandle == AutoFilterRowHandle ? null : GetRowItem(rowHandle);
+            cellData.Item = GetRowItem(rowHandle);
             cellData.Value = value;
             cellData.DisplayText = GetCellDisplayText(value, rowHandle, fieldName);
             cellData.IsSelected = rowHandle == SelectedRowHandle;

@@ -21,7 +21,6 @@ namespace DevExpress.Maui.DataGrid {
     /// RaiseAfterPropertyChanged themselves.
     /// </summary>
     public abstract class GridColumn : Element, IAppearanceOwner {
-        const int AutoFilterRowHandle = -2147483647;
         static HashSet<string> ownPropertyNames;
 
         public static readonly BindableProperty FieldNameProperty = BindingUtils.Instance.CreateBindableProperty<GridColumn, string>(o => o.FieldName, null);
@@ -285,12 +284,12 @@ namespace DevExpress.Maui.DataGrid {
             }
         }
         /// <summary>
-        /// Unbound columns take their values from an expression or from CustomUnboundData.
+        /// Unbound columns take their values from CustomUnboundData.
         /// </summary>
         public bool IsUnbound { get { return UnboundType != UnboundDataType.Default; } }
         /// <summary>
-        /// A column can't be edited when it is read-only itself, its grid is, the bound property
-        /// has no setter, or its values are computed from an unbound expression.
+        /// A column can't be edited when it is read-only itself, its grid is, or the bound property
+        /// has no setter.
         /// </summary>
         public bool ActualIsReadOnly {
             get { return IsReadOnly || IsParentReadOnly || FieldIsReadOnly; }
@@ -370,7 +369,7 @@ namespace DevExpress.Maui.DataGrid {
         /// auto-filter cell. Its events are hooked after setup, so setting it up reports nothing.
         /// </summary>
         internal VisualElement CreateEditor(int rowHandle) {
-            bool isAutoRow = rowHandle == AutoFilterRowHandle;
+            bool isAutoRow = rowHandle == DataGridView.AutoFilterRowHandle;
             VisualElement editor = CreateEditorCore(isAutoRow);
             SetupEditor(editor, isAutoRow);
             SubscribeEditor(editor, isAutoRow);

@@ -125,8 +125,6 @@ namespace DevExpress.Maui.DataGrid.Internal {
 			filterCriteria = criteria;
 			Update(DataLevel, false);
 		}
-		public void UpdateTotalSummaries() => CalculateTotalSummaries();
-		public void UpdateGroupSummaries() => CalculateGroupSummaries();
 		#endregion
 
 		#region update
@@ -298,14 +296,14 @@ namespace DevExpress.Maui.DataGrid.Internal {
 
 		#region summaries
 		void CalculateSummaries() {
-			CalculateTotalSummaries();
-			CalculateGroupSummaries();
+			UpdateTotalSummaries();
+			UpdateGroupSummaries();
 		}
-		void CalculateTotalSummaries() {
+		public void UpdateTotalSummaries() {
 			foreach(GridColumnSummary summary in grid.TotalSummaries)
 				summary.GetDataSummary().SummaryValue = Calculate(summary, 0, rows.Count, DataGridView.InvalidRowHandle);
 		}
-		void CalculateGroupSummaries() {
+		public void UpdateGroupSummaries() {
 			for(int g = 0; g < groups.Count; g++) {
 				var group = groups[g];
 				group.Summaries = grid.GroupSummaries.Select(s => new DataSummary {
@@ -586,7 +584,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		/// Nulls come first; numbers of different types compare by value; other values of
 		/// different types compare by their text.
 		/// </summary>
-		internal static int CompareValues(object x, object y) {
+		static int CompareValues(object x, object y) {
 			if(Equals(x, y))
 				return 0;
 			if(x == null)

@@ -14,12 +14,12 @@ namespace DevExpress.Maui.DataGrid.Internal {
 	/// Type and writability of a bound field of the data items.
 	/// </summary>
 	public class DataColumnInfo {
+		readonly Type type;
 		public DataColumnInfo(Type type, bool readOnly) {
-			Type = type;
+			this.type = type;
 			ReadOnly = readOnly;
 		}
-		public Type Type { get; }
 		public bool ReadOnly { get; }
-		public Type GetDataType() => Type;
+		public Type GetDataType() => type;
 	}
 }

@@ -9,11 +9,6 @@ namespace Android.Graphics {
 		public Color(int argb) {
 			this.argb = argb;
 		}
-		public byte A => (byte)(argb >> 24);
-		public byte R => (byte)(argb >> 16);
-		public byte G => (byte)(argb >> 8);
-		public byte B => (byte)argb;
-		public int ToArgb() => argb;
 		public static implicit operator int(Color color) => color.argb;
 	}
 	public class Rect : Java.Lang.Object {
@@ -39,8 +34,7 @@ namespace Android.Graphics {
 	public enum TypefaceStyle {
 		Normal = 0,
 		Bold = 1,
-		Italic = 2,
-		BoldItalic = 3
+		Italic = 2
 	}
 	public class Typeface : Java.Lang.Object {
 		Typeface(string familyName, TypefaceStyle style) {
@@ -51,14 +45,10 @@ namespace Android.Graphics {
 		public static Typeface Create(string familyName, TypefaceStyle style) => new Typeface(familyName, style);
 		public string FamilyName { get; }
 		public TypefaceStyle Style { get; }
-		public bool IsBold => Style.HasFlag(TypefaceStyle.Bold);
-		public bool IsItalic => Style.HasFlag(TypefaceStyle.Italic);
 	}
 	public class Paint : Java.Lang.Object {
 		public enum Align {
-			Left,
-			Center,
-			Right
+			Left
 		}
 		public float TextSize { get; set; }
 		public Color Color { get; set; }
@@ -80,10 +70,9 @@ namespace Android.Graphics {
 			}
 			public static Config Argb8888 { get; } = new Config();
 		}
-		public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap { Width = width, Height = height, BitmapConfig = config };
+		public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap { Width = width, Height = height };
 		public int Width { get; private set; }
 		public int Height { get; private set; }
-		public Config BitmapConfig { get; private set; }
 		public byte[] Data { get; internal set; }
 		public List<string> DrawnTexts { get; } = new List<string>();
 	}

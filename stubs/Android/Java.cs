@@ -52,7 +52,7 @@ namespace Java.Util {
 		public Date(long time) {
 			Time = time;
 		}
-		public long Time { get; set; }
+		public long Time { get; }
 	}
 	public class TimeZone : Java.Lang.Object {
 		readonly TimeZoneInfo info;

@@ -24,31 +24,23 @@ namespace Android.Content.Res {
 
 namespace Android.Util {
 	public class DisplayMetrics : Java.Lang.Object {
-		public float Density { get; set; } = 1f;
+		public float Density { get; init; } = 1f;
 	}
 	public enum ComplexUnitType {
-		Px = 0,
 		Dip = 1
 	}
 	public static class TypedValue {
-		public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) {
-			return unit == ComplexUnitType.Dip ? value * metrics.Density : value;
-		}
+		// Dip, the one unit the project converts, scales by the display density.
+		public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) => value * metrics.Density;
 	}
 }
 
+// The grid imports these namespaces but uses nothing from them; a type keeps each namespace present in the stand-in assembly.
 namespace Android.OS {
-	public sealed class Looper : Java.Lang.Object {
-		public static Looper MainLooper { get; } = new Looper();
-	}
+	public static class NamespaceAnchor { }
 }
-
 namespace Android.Runtime {
-	public enum JniHandleOwnership {
-		DoNotTransfer = 0,
-		TransferLocalRef = 1,
-		TransferGlobalRef = 2
-	}
+	public static class NamespaceAnchor { }
 }
 
 namespace Android.Views {
@@ -111,30 +103,21 @@ namespace Android.Views {
 				child.Parent = null;
 			children.Clear();
 		}
-		protected override void OnLayout(bool changed, int left, int top, int right, int bottom) {
-			foreach(var child in children)
-				child.Layout(0, 0, right - left, bottom - top);
-		}
 	}
 	public enum MeasureSpecMode {
-		Unspecified = 0,
-		Exactly = 0x40000000,
-		AtMost = unchecked((int)0x80000000)
+		Exactly = 0x40000000
 	}
 	public static class MeasureSpec {
 		const int ModeMask = unchecked((int)0xC0000000);
 		public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & ~ModeMask) | ((int)mode & ModeMask);
 		public static int GetSize(int measureSpec) => measureSpec & ~ModeMask;
-		public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & ModeMask);
 	}
 	[System.Flags]
 	public enum GravityFlags {
-		NoGravity = 0,
 		CenterHorizontal = 1,
 		Left = 3,
 		Right = 5,
 		CenterVertical = 16,
-		Center = 17,
 		Top = 48,
 		Bottom = 80
 	}

@@ -9,8 +9,7 @@ namespace DevExpress.Android.Grid.Models {
 	public enum GridElement {
 		ColumnHeader,
 		Row,
-		GroupRow,
-		TotalSummary
+		GroupRow
 	}
 	public enum ColumnSortOrder {
 		None,

@@ -10,14 +10,11 @@ using DevExpress.Android.Grid.Models.Columns;
 namespace DevExpress.Android.Grid.Providers {
 	public interface IDataProvider {
 		int RowCount { get; }
-		Java.Lang.Object GetValue(string fieldName, int rowIndex);
 		string GetDisplayText(string fieldName, int visibleIndex);
-		string GetDisplayText(Java.Lang.Object value, string fieldName, int rowIndex);
 		GroupInfo GetGroupInfo(int rowIndex);
 		string GetTotalSummary(int columnVisibleIndex);
 		bool IsGroupRow(int rowIndex);
 		string SetCellValue(string fieldName, int rowIndex, Java.Lang.Object value);
-		string GetCellErrorText(string fieldName, int visibleIndex);
 	}
 	public interface IGridAction {
 		void PullTeRefresh();
@@ -41,7 +38,6 @@ namespace DevExpress.Android.Grid.Providers {
 		void UpdateAppearance(View view, GridColumnModel gridColumnModel, AppearanceBase customAppearance, int rowIndex);
 	}
 	public interface IEditViewProvider {
-		bool IsPaddingInEditor { get; }
 		View GetEditableView(Context context, int rowIndex);
 		void Open(bool isTapInCell, int rowIndex);
 		void SetRequestUpdateRunnable(Java.Lang.IRunnable requestUpdateRunnable, int rowIndex);
@@ -72,12 +68,10 @@ namespace DevExpress.Android.Grid.Providers {
 	public interface IGroupRowViewProvider {
 		bool CanUpdate(int rowIndex);
 		View GetView(Context context, int rowIndex);
-		void UpdateView(Context context, View view, int rowIndex);
 	}
 	public interface IGroupRowValueViewProvider {
 		bool CanUpdate(int rowIndex);
 		View GetView(Context context, int rowIndex);
-		void UpdateView(Context context, View view, int rowIndex);
 	}
 	public interface ISwipeButtonViewProvider {
 		View GetView(Context context, int rowIndex);

@@ -14,7 +14,7 @@ namespace DevExpress.Maui.Core {
 			appearance.Changed?.Invoke(appearance, EventArgs.Empty);
 		}
 	}
-	public enum VisibilityState { Default, Always, Never }
+	public enum VisibilityState { Default, Always }
 }
 
 namespace DevExpress.Maui.Core.Internal {

@@ -77,19 +77,16 @@ namespace DevExpress.Maui.Core.Internal {
 	}
 
 	public class Locker {
-		int lockCount;
-		public bool IsLocked => lockCount > 0;
-		public void DoLockedAction(Action action) {
-			lockCount++;
+		bool isLocked;
+		public void DoLockedActionIfNotLocked(Action action) {
+			if(isLocked)
+				return;
+			isLocked = true;
 			try {
 				action();
 			} finally {
-				lockCount--;
+				isLocked = false;
 			}
-		}
-		public void DoLockedActionIfNotLocked(Action action) {
-			if(!IsLocked)
-				DoLockedAction(action);
 		}
 	}
 }

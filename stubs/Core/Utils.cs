@@ -87,7 +87,7 @@ namespace DevExpress.Data.Utils {
 }
 
 namespace DevExpress.Utils {
-	public enum DefaultBoolean { True, False, Default }
+	public enum DefaultBoolean { False, Default }
 	public static class Guard {
 		public static void ArgumentNotNull(object value, string name) {
 			if(value == null)

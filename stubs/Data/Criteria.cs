@@ -17,9 +17,7 @@ namespace DevExpress.Data.Filtering {
 			}
 		}
 		public static CriteriaOperator And(IEnumerable<CriteriaOperator> operands) => GroupOperator.Combine(GroupOperatorType.And, operands);
-		public object Evaluate(Func<string, object> getValue) => new CriteriaEvaluator(getValue).Eval(this);
-		public bool Fit(Func<string, object> getValue) => CriteriaEvaluator.IsTrue(Evaluate(getValue));
-		public bool Fit(object item) => Fit(name => CriteriaEvaluator.GetPropertyValue(item, name));
+		public bool Fit(Func<string, object> getValue) => CriteriaEvaluator.IsTrue(new CriteriaEvaluator(getValue).Eval(this));
 		internal abstract string Format();
 		internal string Format(int level) => Level < level ? "(" + Format() + ")" : Format();
 		public override string ToString() => Format();

@@ -114,13 +114,5 @@ namespace DevExpress.Data.Filtering {
 				_ => compare.IsSuffix(text, part, CompareOptions.IgnoreCase)
 			};
 		}
-		internal static object GetPropertyValue(object item, string name) {
-			foreach(var part in name.Split('.')) {
-				if(item == null)
-					return null;
-				item = item is IDictionary<string, object> d ? (d.TryGetValue(part, out var v) ? v : null) : item.GetType().GetProperty(part)?.GetValue(item);
-			}
-			return item;
-		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the vendor's data library (…Data and the data enums of …Maui.Core): sort, summary, group and filter kinds and the custom summary arguments.
 using System;
-using DevExpress.Data.Filtering;
 
 namespace DevExpress.Maui.Core {
 	public enum DataSortOrder { None, Ascending, Descending }
@@ -8,7 +7,7 @@ namespace DevExpress.Maui.Core {
 	public enum DataSummaryProcess { Start, Calculate, Finalize }
 	public enum DataGroupInterval { Default, None, Value, Date, Day, Month, Quarter, Year, DateRecursive, DateTimeRecursive }
 	public enum DataFilterCondition { Default, Contains, StartsWith, Equals, Lookup, Month }
-	public enum DataFilterMode { Default, Value, DisplayText }
+	public enum DataFilterMode { Default, Value }
 }
 
 namespace DevExpress.Data {
@@ -16,7 +15,7 @@ namespace DevExpress.Data {
 	public enum CustomSummaryProcess { Start, Calculate, Finalize }
 	public class CustomSummaryEventArgs : EventArgs {
 		readonly Func<string, object> getValue;
-		public CustomSummaryEventArgs(Func<string, object> getValue = null) {
+		public CustomSummaryEventArgs(Func<string, object> getValue) {
 			this.getValue = getValue;
 		}
 		public CustomSummaryProcess SummaryProcess { get; set; }
@@ -29,6 +28,6 @@ namespace DevExpress.Data {
 		public int GroupRowHandle { get; set; }
 		public object TotalValue { get; set; }
 		public bool TotalValueReady { get; set; }
-		public object GetValue(string fieldName) => getValue != null ? getValue(fieldName) : CriteriaEvaluator.GetPropertyValue(Row, fieldName);
+		public object GetValue(string fieldName) => getValue(fieldName);
 	}
 }

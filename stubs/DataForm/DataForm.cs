@@ -11,7 +11,7 @@ using DevExpress.Maui.Editors;
 using Microsoft.Maui.Controls;
 
 namespace DevExpress.Maui.DataForm {
-	public enum CommitMode { PropertyChanged, LostFocus, Manually }
+	public enum CommitMode { PropertyChanged, LostFocus }
 	public interface IPickerSourceProvider {
 		IEnumerable GetSource(string propertyName);
 	}
@@ -163,7 +163,6 @@ namespace DevExpress.Maui.DataForm {
 		public string FieldName { get; set; }
 		public string LabelText { get; set; }
 		public bool IsReadOnly { get; set; }
-		public bool HasError { get; private set; }
 		public string ErrorText { get; private set; }
 		public View InnerEditor => innerEditor ??= CreateEditor();
 		internal virtual BindableObject ValueHolder => InnerEditor;
@@ -174,10 +173,9 @@ namespace DevExpress.Maui.DataForm {
 				editor.IsReadOnly = IsReadOnly;
 		}
 		internal void SetError(bool hasError, string errorText) {
-			HasError = hasError;
 			ErrorText = hasError ? errorText : null;
 			if(InnerEditor is EditBase editor) {
-				editor.HasError = HasError;
+				editor.HasError = hasError;
 				editor.ErrorText = ErrorText;
 			}
 		}

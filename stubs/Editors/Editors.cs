@@ -8,13 +8,13 @@ using Microsoft.Maui.Graphics;
 
 namespace DevExpress.Maui.Editors {
 	public enum IconVisibility { Auto, Always, Never }
-	public enum UpDownIconAlignment { Default, Start, End }
+	public enum UpDownIconAlignment { Default }
 	public enum TimeFormatMode { SystemDefault, HourFormat12, HourFormat24 }
 	public enum DXCalendarViewType { Day, Month, Year }
-	public enum CheckBoxPosition { Left, Right }
-	public enum FilterMode { Default, StartsWith, Contains }
-	public enum LoadingProgressMode { Auto, Manual }
-	public enum AutoCompleteEditTextChangeReason { UserInput, ItemSelected, ProgrammaticChange }
+	public enum CheckBoxPosition { Right }
+	public enum FilterMode { Default, StartsWith }
+	public enum LoadingProgressMode { Auto }
+	public enum AutoCompleteEditTextChangeReason { ProgrammaticChange }
 
 	public static class FilterModeExtensions {
 		public static DataFilterCondition ToFilterCondition(this FilterMode mode) {
@@ -47,10 +47,6 @@ namespace DevExpress.Maui.Editors {
 		public bool IsReadOnly { get; set; }
 		public bool HasError { get; set; }
 		public string ErrorText { get; set; }
-
-		internal static object GetMemberValue(object item, string member) {
-			return item == null || string.IsNullOrEmpty(member) ? item : item.GetType().GetProperty(member)?.GetValue(item);
-		}
 	}
 
 	public abstract class TextEditBase : EditBase {
@@ -108,10 +104,11 @@ namespace DevExpress.Maui.Editors {
 		public event EventHandler ValueChanged;
 
 		decimal? Coerce(decimal? value) {
-			if(value == null)
-				return null;
-			decimal result = Math.Clamp(value.Value, MinValue, MaxValue);
-			return MaxDecimalDigitCount >= 0 ? Math.Round(result, Math.Min(MaxDecimalDigitCount, 28)) : result;
+			return value == null ? null : Round(Math.Clamp(value.Value, MinValue, MaxValue), MaxDecimalDigitCount);
+		}
+		// A non-negative digit count rounds the value to that many decimals.
+		internal static decimal Round(decimal value, int maxDecimalDigitCount) {
+			return maxDecimalDigitCount >= 0 ? Math.Round(value, Math.Min(maxDecimalDigitCount, 28)) : value;
 		}
 	}
 
@@ -213,24 +210,12 @@ namespace DevExpress.Maui.Editors {
 		public event EventHandler CheckedChanged;
 	}
 
-	// SelectedValue is what the editor holds; the selected item is the one whose ValueMember value equals it.
 	public class ComboBoxEdit : EditBase {
 		public static readonly BindableProperty SelectedValueProperty = BindableProperty.Create(nameof(SelectedValue), typeof(object), typeof(ComboBoxEdit), null,
 			propertyChanged: (b, o, n) => ((ComboBoxEdit)b).SelectionChanged?.Invoke(b, EventArgs.Empty));
 		public object SelectedValue {
 			get => GetValue(SelectedValueProperty);
 			set => SetValue(SelectedValueProperty, value);
-		}
-		public object SelectedItem {
-			get {
-				if(SelectedValue == null || ItemsSource == null)
-					return null;
-				foreach(object item in ItemsSource)
-					if(Equals(GetMemberValue(item, ValueMember), SelectedValue))
-						return item;
-				return null;
-			}
-			set => SelectedValue = GetMemberValue(value, ValueMember);
 		}
 		public IEnumerable ItemsSource { get; set; }
 		public string DisplayMember { get; set; }
@@ -252,25 +237,13 @@ namespace DevExpress.Maui.Editors {
 		}
 		public AutoCompleteEditTextChangeReason Reason { get; }
 	}
-	// Text set in code reports ProgrammaticChange, text taken from a picked suggestion reports ItemSelected;
-	// new text (not a picked suggestion) asks the items source provider for the suggestions.
+	// New text asks the items source provider for the suggestions; text set in code reports ProgrammaticChange.
 	public class AutoCompleteEdit : EditBase {
 		public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(AutoCompleteEdit), null,
 			propertyChanged: (b, o, n) => ((AutoCompleteEdit)b).OnTextChanged());
-		AutoCompleteEditTextChangeReason reason = AutoCompleteEditTextChangeReason.ProgrammaticChange;
-		object selectedItem;
 		public string Text {
 			get => (string)GetValue(TextProperty);
 			set => SetValue(TextProperty, value);
-		}
-		public object SelectedItem {
-			get => selectedItem;
-			set {
-				selectedItem = value;
-				reason = AutoCompleteEditTextChangeReason.ItemSelected;
-				Text = GetMemberValue(value, DisplayMember)?.ToString();
-				reason = AutoCompleteEditTextChangeReason.ProgrammaticChange;
-			}
 		}
 		public IEnumerable ItemsSource { get; set; }
 		public ItemsSourceProviderBase ItemsSourceProvider { get; set; }
@@ -281,9 +254,9 @@ namespace DevExpress.Maui.Editors {
 		public event EventHandler<AutoCompleteEditTextChangedEventArgs> TextChanged;
 
 		void OnTextChanged() {
-			if(reason != AutoCompleteEditTextChangeReason.ItemSelected && ItemsSourceProvider != null)
+			if(ItemsSourceProvider != null)
 				ItemsSource = ItemsSourceProvider.GetItems(Text);
-			TextChanged?.Invoke(this, new AutoCompleteEditTextChangedEventArgs(reason));
+			TextChanged?.Invoke(this, new AutoCompleteEditTextChangedEventArgs(AutoCompleteEditTextChangeReason.ProgrammaticChange));
 		}
 	}
 
@@ -299,9 +272,6 @@ namespace DevExpress.Maui.Editors {
 			DayOfWeek = dayOfWeek;
 		}
 		public DayOfWeek DayOfWeek { get; }
-		public Color TextColor { get; set; }
-		public Color BackgroundColor { get; set; }
-		public FontAttributes FontAttributes { get; set; }
 	}
 	public class CustomSelectableCellAppearanceEventArgs : EventArgs {
 		public CustomSelectableCellAppearanceEventArgs(DateTime date, bool isSelected, bool isDisabled, bool isTrailing) {
@@ -314,8 +284,5 @@ namespace DevExpress.Maui.Editors {
 		public bool IsSelected { get; }
 		public bool IsDisabled { get; }
 		public bool IsTrailing { get; }
-		public Color TextColor { get; set; }
-		public Color BackgroundColor { get; set; }
-		public FontAttributes FontAttributes { get; set; }
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the vendor's editors library internals (…Maui.Editors.Internal): time format and numeric display-text helpers.
-using System;
 using System.Globalization;
+using DevExpress.Maui.Core.Internal;
 using Microsoft.Maui.Controls;
 
 namespace DevExpress.Maui.Editors.Internal {
@@ -16,17 +16,10 @@ namespace DevExpress.Maui.Editors.Internal {
 			return mode == TimeFormatMode.HourFormat24;
 		}
 	}
-	// A format with a placeholder ("{0:c2}") goes through string.Format, a bare one ("n2") through ToString;
-	// a non-negative digit count rounds the value first.
+	// The value is rounded as the editor rounds it, then formatted as any display text.
 	public static class NumericEditFormatter {
 		public static string GetDisplayText(decimal value, int maxDecimalDigitCount, string displayFormat) {
-			if(maxDecimalDigitCount >= 0)
-				value = Math.Round(value, Math.Min(maxDecimalDigitCount, 28));
-			if(string.IsNullOrEmpty(displayFormat))
-				return value.ToString(CultureInfo.CurrentCulture);
-			if(displayFormat.Contains('{'))
-				return string.Format(CultureInfo.CurrentCulture, displayFormat, value);
-			return value.ToString(displayFormat, CultureInfo.CurrentCulture);
+			return DisplayTextHelper.Instance.GetDisplayText(displayFormat, NumericEdit.Round(value, maxDecimalDigitCount));
 		}
 	}
 }
