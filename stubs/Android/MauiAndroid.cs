@@ -1,5 +1,6 @@
 // Stand-in for the Android-only parts of MAUI (IMauiContext.Context, IFontManager typefaces, context and view helpers, Controls.Compatibility.Platform.Android image handlers and colors).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading;
@@ -82,7 +83,7 @@ namespace Microsoft.Maui.Controls.Compatibility.Platform.Android {
 		}
 	}
 	public static class ResourceManager {
-		// Android drawable resources are compiled into an app package; the host has none, so no name resolves to one.
-		public static Drawable GetDrawable(Context context, string name) => null;
+		// A drawable resource is found by its name without the file extension, as Android names resources.
+		public static Drawable GetDrawable(Context context, string name) => context.Resources.Drawables.GetValueOrDefault(Path.GetFileNameWithoutExtension(name));
 	}
 }

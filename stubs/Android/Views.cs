@@ -19,6 +19,8 @@ namespace Android.Content.Res {
 			DisplayMetrics = displayMetrics;
 		}
 		public DisplayMetrics DisplayMetrics { get; }
+		// The app's drawable resources by name, as its package would hold them.
+		public Dictionary<string, Android.Graphics.Drawables.Drawable> Drawables { get; } = new Dictionary<string, Android.Graphics.Drawables.Drawable>();
 	}
 }
 
