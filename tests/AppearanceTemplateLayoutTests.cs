@@ -237,4 +237,16 @@ public class AppearanceTemplateLayoutTests {
 		Assert.Equal((columnDefinitions, rowDefinitions), (native.Model.ColumnDefinitions?.Length, native.Model.RowDefinitions.Length));
 		Assert.Equal((column, actualSpan), (native.Columns[1].ColumnIndex, native.Columns[1].ColumnSpan));
 	}
+
+	[Fact]
+	public void ColumnBeforeOrPastTheLayoutKeepsASpanOfOne() {
+		var (grid, native) = GridHost.Create(Order.Sample(), new NumberColumn { FieldName = "Total", Column = -1 });
+		Assert.Equal((0, 1, (int?)null), (native.Columns[0].ColumnIndex, native.Columns[0].ColumnSpan, native.Model.ColumnDefinitions?.Length));
+		var layout = new AdvancedColumnLayout();
+		layout.ColumnDefinitions.Add(new ColumnDefinition(GridLength.Star));
+		layout.ColumnDefinitions.Add(new ColumnDefinition(GridLength.Star));
+		grid.Columns[0].Column = 5;
+		grid.AdvancedColumnLayout = layout;
+		Assert.Equal((5, 1), (native.Columns[0].ColumnIndex, native.Columns[0].ColumnSpan));
+	}
 }

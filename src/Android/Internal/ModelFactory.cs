@@ -77,8 +77,9 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 				}
 				// Span is counted from the column's start index. With one column at Column 2 and
 				// span 3, usedColumnCount becomes 5 when there is no advanced layout.
-				int columnSpan = GetMaxSpan(formsGrid, () => formsGrid.AdvancedColumnLayout.ColumnDefinitions, column.Column, column.ColumnSpan);
-				usedColumnCount = Math.Max(usedColumnCount, column.Column + columnSpan);
+				int columnIndex = Math.Max(0, column.Column);
+				int columnSpan = GetMaxSpan(formsGrid, () => formsGrid.AdvancedColumnLayout.ColumnDefinitions, columnIndex, column.ColumnSpan);
+				usedColumnCount = Math.Max(usedColumnCount, columnIndex + columnSpan);
 				int rowSpan = GetMaxSpan(formsGrid, () => formsGrid.AdvancedColumnLayout.RowDefinitions, column.Row, column.RowSpan);
 				usedRowCount = Math.Max(usedRowCount, column.Row + rowSpan);
 			}
@@ -121,7 +122,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 			span = Math.Max(1, span);
 			if(grid.AdvancedColumnLayout == null)
 				return span;
-			return Math.Min(getList().Count, index + span) - index;
+			return Math.Max(1, Math.Min(getList().Count, index + span) - index);
 		}
 		/// <summary>
 		/// With advanced column definitions, their count is used and maxColumnsCount is ignored.
@@ -220,11 +221,10 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 				model.HorizontalContentAlignment = FormsToNativeConverter.ToContentAlignment(column.HorizontalContentAlignment);
 				model.VerticalContentAlignment = FormsToNativeConverter.ToContentAlignment(column.VerticalContentAlignment);
 				model.RowIndex = column.Row;
-				// The column index is clamped to 0 or above, but the span below is computed from
-				// the unclamped column.Column.
+				// The column index is clamped to 0 or above, and the span is computed from it.
 				model.ColumnIndex = Math.Max(0, column.Column);
 				model.RowSpan = GetMaxSpan(formsGrid, () => formsGrid.AdvancedColumnLayout.RowDefinitions, column.Row, column.RowSpan);
-				model.ColumnSpan = GetMaxSpan(formsGrid, () => formsGrid.AdvancedColumnLayout.ColumnDefinitions, column.Column, column.ColumnSpan);
+				model.ColumnSpan = GetMaxSpan(formsGrid, () => formsGrid.AdvancedColumnLayout.ColumnDefinitions, model.ColumnIndex, column.ColumnSpan);
 				model.AllowAutoFilter = column.AllowAutoFilter;
 				// The filter icon is hidden whenever auto-filter is off, whatever ShowFilterIcon
 				// says.
