@@ -214,6 +214,26 @@ public class EditingTests {
 	}
 
 	[Fact]
+	public async Task EditFormItemsAreReadOnlyAsTheirColumnsAndSaveLeavesThem() {
+		var items = new List<Job> { new() { Name = "Ann", Level = 2 } };
+		var (grid, _) = GridHost.Create(items, new TextColumn { FieldName = "Name" }, new NumberColumn { FieldName = "Level" },
+			new CheckBoxColumn { FieldName = "Done", IsReadOnly = true }, new TextColumn { FieldName = "Code" });
+		var (_, page) = await Push(grid, new EditFormPage(grid, items[0]));
+		var form = (DataFormView)page.Content;
+		Assert.Equal(new[] { false, false, true, true }, form.Items.Select(i => i.IsReadOnly));
+		((CheckEdit)form.Items[2].InnerEditor).IsChecked = true;
+		Save(page);
+		Assert.False(items[0].Done);
+		grid.IsReadOnly = true;
+		(_, page) = await Push(grid, new EditFormPage(grid, items[0]));
+		form = (DataFormView)page.Content;
+		Assert.All(form.Items, i => Assert.True(i.IsReadOnly));
+		((TextEditBase)form.Items[0].InnerEditor).Text = "Bea";
+		Save(page);
+		Assert.Equal("Ann", items[0].Name);
+	}
+
+	[Fact]
 	public async Task EditFormErrorsFromCellsThenFormKeepPageOpen() {
 		var items = Order.Sample();
 		var (grid, _) = GridHost.Create(items, new TextColumn { FieldName = "Customer" }, new NumberColumn { FieldName = "Total" }, new CheckBoxColumn { FieldName = "Paid", IsReadOnly = true });

@@ -25,9 +25,10 @@ namespace DevExpress.Maui.DataGrid.Internal {
             column.Accept(this);
             if(result != null) {
                 // A non-empty EditFormCaption wins over ActualCaption. Caption and FieldName are
-                // set here for every item type.
+                // set here for every item type, and so is read-only, as the column judges it.
                 result.LabelText = string.IsNullOrEmpty(column.EditFormCaption) ? column.ActualCaption : column.EditFormCaption;
                 result.FieldName = column.FieldName;
+                result.IsReadOnly = column.ActualIsReadOnly;
             }
             return result;
         }
