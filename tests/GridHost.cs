@@ -8,6 +8,9 @@ using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Hosting;
 using Microsoft.Maui.Platform;
 
+// The grid, like every MAUI view, runs on one UI thread; so do the tests, one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace DataGrid.Tests;
 
 // Connects a grid to its handler the way an app does: a MauiApp with the grid's registered handler
