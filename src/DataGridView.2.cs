@@ -55,11 +55,11 @@ namespace DevExpress.Maui.DataGrid {
             // therefore depend on selectionStrategy being set on the instance before
             // SelectedRowHandle is changed. The default is InvalidRowHandle, meaning no row is
             // selected.
-            SelectedRowHandleProperty = BindingUtils.Instance.CreateBindableProperty<DataGridView, int>(o => o.SelectedRowHandle, DataGridView.InvalidRowHandle,
+            SelectedRowHandleProperty = BindingUtils.Instance.CreateBindableProperty<DataGridView, int>(o => o.SelectedRowHandle, DataGridView.InvalidRowHandle, BindingMode.TwoWay,
                 propertyChanged: (x, oldValue, newValue) => ((DataGridView)x).selectionStrategy.OnSelectedRowHandleChanged((int)newValue));
             // Like SelectedRowHandle, this forwards through selectionStrategy without a null
             // check. A null SelectedItem is passed on unchanged.
-            SelectedItemProperty = BindingUtils.Instance.CreateBindableProperty<DataGridView, object>(o => o.SelectedItem, null,
+            SelectedItemProperty = BindingUtils.Instance.CreateBindableProperty<DataGridView, object>(o => o.SelectedItem, null, BindingMode.TwoWay,
                 propertyChanged: (x, oldValue, newValue) => ((DataGridView)x).selectionStrategy.OnSelectedItemChanged(newValue));
             // The default value comes from DataGridTestInitializer rather than from a literal.
             AllowCascadeUpdateProperty = BindingUtils.Instance.CreateBindableProperty<DataGridView, bool>(o => o.AllowCascadeUpdate, DataGridTestInitializer.AllowCascadeUpdateDefaultValue,
@@ -95,7 +95,7 @@ namespace DevExpress.Maui.DataGrid {
                 propertyChanged: (x, oldValue, newValue) => ((DataGridView)x).OnIsPullToRefreshEnabledChanged());
             IsLoadMoreEnabledProperty = BindingUtils.Instance.CreateBindableProperty<DataGridView, bool>(o => o.IsLoadMoreEnabled, false,
                 propertyChanged: (x, oldValue, newValue) => ((DataGridView)x).OnIsLoadMoreEnabledChanged());
-            IsRefreshingProperty = BindingUtils.Instance.CreateBindableProperty<DataGridView, bool>(o => o.IsRefreshing, false,
+            IsRefreshingProperty = BindingUtils.Instance.CreateBindableProperty<DataGridView, bool>(o => o.IsRefreshing, false, BindingMode.TwoWay,
                 propertyChanged: (x, oldValue, newValue) => ((DataGridView)x).OnIsRefreshingChanged());
             // The old command is passed along with the new one so the handler can release the
             // previous command.

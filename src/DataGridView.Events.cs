@@ -336,8 +336,8 @@ namespace DevExpress.Maui.DataGrid {
         }
         bool IsSourceMovable() => ItemsSource is IList list && !list.IsReadOnly && !list.IsFixedSize;
         /// <summary>
-        /// The dragged item takes the target row's place in the source list. A source that does
-        /// not report its changes is refreshed by hand.
+        /// The dragged item takes the target row's place in the source list, in one data update so
+        /// that the selection follows it. A source that does not report its changes is refreshed by hand.
         /// </summary>
         void MoveRowCore(int fromVisibleIndex, int toVisibleIndex) {
             var list = (IList)ItemsSource;
@@ -346,10 +346,12 @@ namespace DevExpress.Maui.DataGrid {
             if(fromSourceIndex < 0 || toSourceIndex < 0 || fromSourceIndex == toSourceIndex)
                 return;
             var item = list[fromSourceIndex];
+            data.BeginUpdate();
             list.RemoveAt(fromSourceIndex);
             list.Insert(toSourceIndex, item);
             if(!(list is INotifyCollectionChanged))
                 RefreshData();
+            data.EndUpdate();
         }
         #endregion
 
@@ -387,6 +389,7 @@ namespace DevExpress.Maui.DataGrid {
         void IDataGrid.RaiseCustomSummary(DevExpress.Data.CustomSummaryEventArgs e) => RaiseCustomSummary(e);
         void IDataGrid.UpdateRowsInNative() => UpdateRowsInNative();
         void IDataGrid.CloseEditorOnUpdateRows() => CloseEditorOnUpdateRows();
+        void IDataGrid.ResetSelection() => selectionStrategy.ResetSelection();
         void IDataGrid.OnDataControllerCloseEditing() => OnDataControllerCloseEditing();
         #endregion
 

@@ -13,7 +13,11 @@ namespace DataGrid.Tests;
 public class GestureTests {
 	class Model : INotifyPropertyChanged {
 		Order selected;
+		int handle;
+		bool busy;
 		public Order Selected { get => selected; set { selected = value; PropertyChanged?.Invoke(this, new(nameof(Selected))); } }
+		public int Handle { get => handle; set { handle = value; PropertyChanged?.Invoke(this, new(nameof(Handle))); } }
+		public bool Busy { get => busy; set { busy = value; PropertyChanged?.Invoke(this, new(nameof(Busy))); } }
 		public event PropertyChangedEventHandler PropertyChanged;
 	}
 	static string Name(object item) => (item as Order)?.Customer;
@@ -67,6 +71,46 @@ public class GestureTests {
 		Assert.Equal((items[1], 1), (model.Selected, native.FocusedRowIndex));
 		grid.SelectedItem = new Order();
 		Assert.Equal(DataGridView.InvalidRowHandle, grid.SelectedRowHandle);
+	}
+
+	[Fact]
+	public void SelectionFollowsItsItemWhenRowsChangeAndEndsWhenItLeaves() {
+		var items = new ObservableCollection<Order>(Order.Sample());
+		var (grid, native) = GridHost.Create(items, new TextColumn { FieldName = "Customer" });
+		grid.AllowDragDropRows = true;
+		var carol = items[2];
+		grid.SelectedItem = carol;
+		var log = new List<string>();
+		grid.SelectionChanged += (s, e) => log.Add($"{e.RowHandle} {Name(e.Item)}");
+		items.Insert(0, new Order("Zed", 1m, DateTime.Today));
+		Assert.Equal((3, 3), (grid.SelectedRowHandle, native.FocusedRowIndex));
+		Assert.True(native.DragAndDrop(3, 0));
+		Assert.Equal((0, carol, 0), (grid.SelectedRowHandle, grid.GetRowItem(0), native.FocusedRowIndex));
+		items.Remove(carol);
+		Assert.Equal((DataGridView.InvalidRowHandle, null, -1), (grid.SelectedRowHandle, grid.SelectedItem, native.FocusedRowIndex));
+		Assert.Equal(new[] { "3 Carol", "0 Carol", $"{DataGridView.InvalidRowHandle} " }, log);
+	}
+
+	[Fact]
+	public void PlainBindingsOfSelectionAndRefreshingWorkBothWays() {
+		var model = new Model();
+		var items = Order.Sample();
+		var grid = new DataGridView { BindingContext = model, IsPullToRefreshEnabled = true, ItemsSource = items };
+		grid.Columns.Add(new TextColumn { FieldName = "Customer" });
+		grid.SetBinding(DataGridView.SelectedItemProperty, nameof(Model.Selected));
+		grid.SetBinding(DataGridView.SelectedRowHandleProperty, nameof(Model.Handle));
+		grid.SetBinding(DataGridView.IsRefreshingProperty, nameof(Model.Busy));
+		var native = GridHost.Connect(grid);
+		native.Tap(GridElement.Row, 1, 0);
+		Assert.Equal((items[1], 1), (model.Selected, model.Handle));
+		model.Selected = items[2];
+		Assert.Equal((2, 2), (model.Handle, native.FocusedRowIndex));
+		model.Handle = 3;
+		Assert.Equal((items[3], 3), (model.Selected, native.FocusedRowIndex));
+		native.PullToRefresh();
+		Assert.True(model.Busy);
+		model.Busy = false;
+		Assert.Equal((false, false), (grid.IsRefreshing, native.IsRefreshing));
 	}
 
 	[Fact]

@@ -142,7 +142,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		/// <summary>
 		/// Inside BeginUpdate/EndUpdate the requests are only noted. A rebuild caused by the grid
 		/// (sorting, grouping, filter) closes the editor; one caused by the items keeps it when its
-		/// row still holds the same item.
+		/// row still holds the same item, and the selection follows the selected item.
 		/// </summary>
 		void Update(int level, bool itemsChanged) {
 			pendingLevel = Math.Max(pendingLevel, level);
@@ -161,8 +161,10 @@ namespace DevExpress.Maui.DataGrid.Internal {
 				if(!itemsChanged)
 					grid.OnDataControllerCloseEditing();
 				Build();
-				if(itemsChanged)
+				if(itemsChanged) {
 					grid.CloseEditorOnUpdateRows();
+					grid.ResetSelection();
+				}
 			}
 			grid.UpdateRowsInNative();
 		}

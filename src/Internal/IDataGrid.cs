@@ -15,6 +15,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		void RaiseCustomSummary(DevExpress.Data.CustomSummaryEventArgs e);
 		void UpdateRowsInNative();
 		void CloseEditorOnUpdateRows();
+		void ResetSelection();
 		void OnDataControllerCloseEditing();
 	}
 }

@@ -2,8 +2,8 @@ namespace DevExpress.Maui.DataGrid.Internal {
 	using System;
 	/// <summary>
 	/// Keeps the grid's SelectedRowHandle and SelectedItem in step; the grid calls it from their
-	/// property-changed callbacks and after a new data source is bound (ResetSelection, also to be
-	/// called after the strategy is replaced).
+	/// property-changed callbacks and after a new data source is bound or its items change
+	/// (ResetSelection, also to be called after the strategy is replaced).
 	/// </summary>
 	abstract class SelectionStrategy {
 		protected readonly DataGridView grid;
