@@ -71,7 +71,6 @@ namespace DevExpress.Maui.DataGrid {
             (editableView as ComboBoxEdit).FilterCondition = EditorFilterCondition;
             (editableView as ComboBoxEdit).FilterComparisonType = EditorFilterComparisonType;
             (editableView as ComboBoxEdit).IsDropDownIconVisible = IsDropDownIconVisible;
-            (editableView as ComboBoxEdit).SelectionChanged += OnValueChanged;
         }
         /// <summary>
         /// The same weak pattern as the check box column, so the editor's SelectionChanged never

@@ -119,7 +119,8 @@ namespace DevExpress.Maui.DataGrid {
         }
         /// <summary>
         /// Refills the object in place; fields are written directly to raise a single notification
-        /// at the end instead of one per property.
+        /// at the end instead of one per property. Summaries go through their setter, which hooks
+        /// their value changes and raises nothing.
         /// </summary>
         internal void Set(int rowHandle, string groupCaption, object groupValue, string groupValueText, 
             string stringFormat, string summary, bool isCollapsed, IReadOnlyList<DataSummary> summaries,
@@ -133,7 +134,7 @@ namespace DevExpress.Maui.DataGrid {
             this.groupText = string.Format(stringFormat, groupCaption, groupValueText);
             this.summary = summary;
             this.isCollapsed = isCollapsed;
-            this.summaries = summaries;
+            Summaries = summaries;
             // Must run after groupValue and groupValueText are assigned, since SetValue reads
             // them.
             SetValue(groupInterval);

@@ -92,12 +92,12 @@ namespace DevExpress.Maui.DataGrid {
             set => SetValue(TemplateProperty, value);
         }
         /// <summary>
-        /// The command is given the whole tap args here but only the row item in ExecuteDelegate.
+        /// The command is given the row item, as in ExecuteDelegate; an item with no command can
+        /// always run, since its Tap is raised anyway.
         /// </summary>
         internal Func<int, bool> CanExecuteDelegate {
-            // Command is not checked for null here, so this is only usable when a command is set.
             get => new Func<int, bool>(visibleRowIndex => {
-                return Command.CanExecute(GetTapArgs(visibleRowIndex));
+                return Command == null || Command.CanExecute(GetTapArgs(visibleRowIndex).Item);
             });
         }
         /// <summary>

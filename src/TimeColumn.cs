@@ -36,15 +36,9 @@ namespace DevExpress.Maui.DataGrid {
 		}
 
 		/// <summary>
-		/// With the default filter mode the auto filter compares by month; any other filter mode
-		/// falls back to Equal.
+		/// In every filter mode the auto filter matches the exact time.
 		/// </summary>
-		protected override DataFilterCondition DefaultAutoFilterCondition {
-			get {
-				if(FilterMode != DataFilterMode.Default) return DataFilterCondition.Equals;
-				return DataFilterCondition.Month;
-			}
-		}
+		protected override DataFilterCondition DefaultAutoFilterCondition { get { return DataFilterCondition.Equals; } }
 		/// <summary>
 		/// 12-hour mode gives "hh:mm tt" (for example 02:30 PM), 24-hour mode gives "HH:mm"
 		/// (14:30).

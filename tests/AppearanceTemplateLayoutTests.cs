@@ -249,4 +249,44 @@ public class AppearanceTemplateLayoutTests {
 		grid.AdvancedColumnLayout = layout;
 		Assert.Equal((5, 1), (native.Columns[0].ColumnIndex, native.Columns[0].ColumnSpan));
 	}
+
+	[Fact]
+	public void TextColumnKeepsItsFontSizeBesideItsAffixFontSize() {
+		var (grid, native) = Create(new TextColumn { FieldName = "Customer", Prefix = "#", AffixFontSize = 10 });
+		grid.CellAppearance.FontSize = 18;
+		Assert.Equal((18f, 10f), (native.Columns[0].CellAppearance.TextSize, native.Columns[0].CellAppearance.AffixTextSize));
+	}
+
+	[Fact]
+	public void ReusedSelectorCellTakesTheTemplateOfItsRowsNewValue() {
+		var selector = new CustomerSelector();
+		var items = Order.Sample();
+		var (_, native) = GridHost.Create(items, new TemplateColumn { FieldName = "Customer", DisplayTemplate = selector });
+		var cell = (ViewContainer)native.RowViews[0][0];
+		items[0].Customer = "Alice";
+		((TemplateColumnModel)native.Columns[0]).ViewProvider.UpdateContent(cell, native.Model.DataProvider, "Customer", 0);
+		Assert.Same(selector.Alice, ((DXGridViewContainer)cell.Child).Template);
+		Assert.Equal("Alice", Text(cell.Child));
+	}
+
+	[Fact]
+	public void NativeCellOfASelectorColumnDropsACustomAppearanceThatNoLongerApplies() {
+		var (grid, native) = Create(new TemplateColumn { FieldName = "Customer", DisplayTemplate = new CustomerSelector() });
+		EventHandler<CustomCellAppearanceEventArgs> handler = (s, e) => e.BackgroundColor = Colors.Yellow;
+		grid.CustomCellAppearance += handler;
+		Assert.Equal(N(Colors.Yellow), (int)((ViewContainer)native.RowViews[2][0]).Child.BackgroundColor);
+		grid.CustomCellAppearance -= handler;
+		Assert.Equal(native.Columns[0].CellAppearance.BackgroundColor, (int)((ViewContainer)native.RowViews[2][0]).Child.BackgroundColor);
+	}
+
+	[Fact]
+	public void ClosedGridIsNotKeptAliveByItsFreeViewsCache() {
+		var grid = ConnectAndDrop();
+		GC.Collect();
+		GC.WaitForPendingFinalizers();
+		GC.Collect();
+		Assert.False(grid.IsAlive);
+	}
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	static WeakReference ConnectAndDrop() => new(Create(new TemplateColumn { FieldName = "Customer", DisplayTemplate = T("Value") }).Item1);
 }

@@ -290,4 +290,14 @@ public class EditingTests {
 		Assert.Equal(("Carla", "Carla"), (items[2].Customer, native.Rows[2][0]));
 		Assert.Single(navigation.Navigation.NavigationStack);
 	}
+
+	[Fact]
+	public void ComboBoxEditorRefreshesItsRowOncePerPick() {
+		var (grid, native) = GridHost.Create(new List<Job> { new() { Kind = 1 } }, new ComboBoxColumn { FieldName = "Kind", ItemsSource = new[] { 1, 2, 3 } });
+		grid.OpenEditor(0, "Kind");
+		int reads = 0;
+		grid.CustomCellDisplayText += (s, e) => reads++;
+		Editor<ComboBoxEdit>(native).SelectedValue = 2;
+		Assert.Equal(1, reads);
+	}
 }

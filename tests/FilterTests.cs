@@ -184,4 +184,23 @@ public class FilterTests {
 		Assert.False(native.IsFilterRowVisible);
 		Assert.Null(OpenFilterCell(native, 0));
 	}
+
+	[Fact]
+	public void TimeFilterOverTimesOfDayMatchesTheTimeNotTheMonth() {
+		var shifts = new List<Shift> { new() { Day = DateTime.MinValue.AddHours(9) }, new() { Day = DateTime.MinValue.AddHours(14.5) } };
+		var (grid, native) = GridHost.Create(shifts, new TimeColumn { FieldName = "Day" });
+		grid.ShowAutoFilterRow = true;
+		((TimeEdit)OpenFilterCell(native, 0)).TimeSpan = new TimeSpan(9, 0, 0);
+		Assert.Equal("09:00", Col(native, 0));
+	}
+
+	[Fact]
+	public void PickerFilterValueMissingFromItsListSelectsNoItem() {
+		var (grid, native) = GridHost.Create(new List<Shift> { new() { Size = Size.Big } },
+			new PickerColumn { FieldName = "Size", ItemsSource = new[] { Size.Small }, AutoFilterValue = Size.Big });
+		grid.ShowAutoFilterRow = true;
+		OpenFilterCell(native, 0);
+		Assert.Equal(new[] { " ", "Small" }, native.PickerItems);
+		Assert.Equal(-1, native.PickerItemIndex);
+	}
 }

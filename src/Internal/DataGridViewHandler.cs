@@ -1,14 +1,15 @@
 namespace DevExpress.Maui.DataGrid.Internal {
-	using System.Collections.Generic;
+	using System.Runtime.CompilerServices;
 	using DevExpress.Android.Grid;
 	using DevExpress.Maui.DataGrid.Android.Internal;
 	using Microsoft.Maui;
 	using Microsoft.Maui.Handlers;
 	public class DataGridViewHandler : ViewHandler<DataGridView, GridControl> {
 		/// <summary>
-		/// One cache per grid view, created on first request and shared by every handler instance.
+		/// One cache per grid view, created on first request and shared by every handler instance;
+		/// it is dropped with its grid view.
 		/// </summary>
-		static Dictionary<DataGridView, FreeTemplatedViewsCache> freeTemplatedViewsCache = new();
+		static ConditionalWeakTable<DataGridView, FreeTemplatedViewsCache> freeTemplatedViewsCache = new();
 		static PropertyMapper<IView, ViewHandler> Mapper = new(ViewHandler.ViewMapper);
 		GridControl gridControl;
 		bool isViewCreated;

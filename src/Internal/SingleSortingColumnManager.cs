@@ -50,6 +50,8 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		/// Only the first sorted non-grouped column counts; null when no column sorts.
 		/// </summary>
 		protected override IList<GridColumn> GetSortColumns() {
+			if(Columns == null)
+				return null;
 			foreach(GridColumn column in Columns) {
 				if(column.SortOrder != DataSortOrder.None && !column.IsGrouped)
 					return new List<GridColumn> { column };

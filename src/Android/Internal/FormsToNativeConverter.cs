@@ -101,8 +101,8 @@ namespace DevExpress.Maui.DataGrid.Android.Internal
             return nativeAppearance;
         }
         /// <summary>
-        /// Builds a data cell style in stages, with later stages overwriting earlier values for
-        /// text and affix columns.
+        /// Builds a data cell style in stages: the column's appearance first, then the affix
+        /// settings of text and affix columns.
         /// </summary>
         public static CellAppearance ToNativeCellAppearance(Context context, DataGridView gridView, GridColumn gridColumn)
         {
@@ -149,9 +149,8 @@ namespace DevExpress.Maui.DataGrid.Android.Internal
                 nativeAppearance.AffixColor = affinColor.DXToNative();
                 nativeAppearance.AffixIndent = (int)context.DXToPixels(gridColumnWithAffixes.AffixIndent);
 
-                // This replaces the cell text size set earlier, so in a TextColumn the main text
-                // and the affixes share the affix font size.
-                nativeAppearance.TextSize = (float)affinFontSize;
+                // The main text keeps the cell font size set earlier; only the affixes use the
+                // affix font size.
                 nativeAppearance.AffixTextSize = (float)affinFontSize;
                 nativeAppearance.SuffixText = gridColumnWithAffixes.Suffix;
                 nativeAppearance.PrefixText = gridColumnWithAffixes.Prefix;

@@ -183,7 +183,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 			// A null filter value selects the blank first entry.
 			if(rowIndex < 0 && value == null)
 				return 0;
-			int count = GetItemCount(rowIndex);
+			int count = pickerColumn.ActualValues.Cast<object>().Count();
 			for(int i = 0; i < count; i++) {
 				if(GetValue(i).Equals(value)) {
 					// Shift by one past the blank filter-row entry; for example value list item 2

@@ -72,12 +72,11 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
         }
 
         /// <summary>
-        /// Only records values for the native fallback. A null custom appearance keeps the row's
-        /// earlier entry.
+        /// Only records values for the native fallback. A null custom appearance replaces the row's
+        /// earlier entry, so the row goes back to the column's appearance.
         /// </summary>
         public void UpdateAppearance(global::Android.Views.View view, GridColumnModel gridColumnModel, AppearanceBase customAppearance, int rowIndex) {
-            if (customAppearance != null)
-                customAppearanceCache[rowIndex] = customAppearance;
+            customAppearanceCache[rowIndex] = customAppearance;
             this.gridColumnModel = gridColumnModel;
         }
 
