@@ -602,8 +602,8 @@ namespace DevExpress.Maui.DataGrid {
                 }
             }
             /// <summary>
-            /// Contains and StartsWith compare texts; Lookup matches the day and Month the month of
-            /// a date; any other condition, or a value that is not a date, matches the value.
+            /// Contains and StartsWith compare texts; Lookup matches the day of a date; any other
+            /// condition, or a value that is not a date, matches the value.
             /// </summary>
             static CriteriaOperator CreateAutoFilterCriteria(string fieldName, DataFilterCondition condition, object value) {
                 var property = new OperandProperty(fieldName);
@@ -614,9 +614,6 @@ namespace DevExpress.Maui.DataGrid {
                         return new FunctionOperator(FunctionOperatorType.StartsWith, property, new OperandValue(value.ToString()));
                     case DataFilterCondition.Lookup when value is DateTime date:
                         return CreateRange(property, date.Date, date.Date.AddDays(1));
-                    case DataFilterCondition.Month when value is DateTime date:
-                        var month = new DateTime(date.Year, date.Month, 1);
-                        return CreateRange(property, month, month.AddMonths(1));
                     default:
                         return new BinaryOperator(property, new OperandValue(value), BinaryOperatorType.Equal);
                 }

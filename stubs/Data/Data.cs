@@ -6,7 +6,7 @@ namespace DevExpress.Maui.Core {
 	public enum DataSummaryType { None, Sum, Min, Max, Count, Average, Custom }
 	public enum DataSummaryProcess { Start, Calculate, Finalize }
 	public enum DataGroupInterval { Default, None, Value, Date, Day, Month, Quarter, Year, DateRecursive, DateTimeRecursive }
-	public enum DataFilterCondition { Default, Contains, StartsWith, Equals, Lookup, Month }
+	public enum DataFilterCondition { Default, Contains, StartsWith, Equals, Lookup }
 	public enum DataFilterMode { Default, Value }
 }
 
