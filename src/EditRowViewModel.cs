@@ -25,10 +25,10 @@ namespace DevExpress.Maui.DataGrid {
 		internal List<string> ChangedValues { get; set; }
 		Dictionary<string, string> CellErrors { get; set; }
 
-		public EditRowViewModel(DataGridView DataGridView) {
+		public EditRowViewModel(DataGridView dataGridView) {
 			CellErrors = new Dictionary<string, string>();
 			InternalValues.ValueChanged += OnValueChanged;
-			this.DataGridView = DataGridView;
+			DataGridView = dataGridView;
 			ChangedValues = new List<string>();
 		}
 		/// <summary>

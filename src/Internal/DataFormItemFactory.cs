@@ -99,11 +99,11 @@ namespace DevExpress.Maui.DataGrid.Internal {
             if(template != null) {
                 var view = template.CreateContent() as View;
                 view!.BindingContext = cellData;
-                var result = new DataFormCustomItem() { EditorView = view };
+                var item = new DataFormCustomItem() { EditorView = view };
                 // Two-way binding keeps the item's EditorValue and the CellData Value that the
                 // template edits in step.
-                result.SetBinding(DataFormCustomItem.EditorValueProperty, new Binding("Value", BindingMode.TwoWay, source: cellData));
-                this.result = result;
+                item.SetBinding(DataFormCustomItem.EditorValueProperty, new Binding("Value", BindingMode.TwoWay, source: cellData));
+                result = item;
                 return;
             }
             // Without a selected template, a multiline text item is used.

@@ -8,7 +8,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 	/// indexes of the non-grouped sorted columns are kept as 0, 1, 2, ...
 	/// </summary>
 	class MultipleSortingColumnManager : SortingColumnManager {
-		public MultipleSortingColumnManager(IDataGridDataProvider dataControllerWrapper) : base(dataControllerWrapper) { }
+		public MultipleSortingColumnManager(IDataGridDataProvider dataProvider) : base(dataProvider) { }
 		List<GridColumn> GetSortedColumns() {
 			if(Columns == null)
 				return new List<GridColumn>();

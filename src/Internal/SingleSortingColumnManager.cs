@@ -3,7 +3,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 	using DevExpress.Maui.Core;
 	using DevExpress.Maui.Core.Internal;
 	class SingleSortingColumnManager : SortingColumnManager {
-		public SingleSortingColumnManager(IDataGridDataProvider dataControllerWrapper) : base(dataControllerWrapper) { }
+		public SingleSortingColumnManager(IDataGridDataProvider dataProvider) : base(dataProvider) { }
 		/// <summary>
 		/// Returns the non-grouped-agnostic column with the lowest SortIndex other than -1, or null
 		/// when none has one. A column with an index but no order is given Ascending so that it

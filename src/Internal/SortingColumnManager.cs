@@ -13,7 +13,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 	/// the result to the data provider.
 	/// </summary>
 	abstract class SortingColumnManager : IDisposable {
-		readonly IDataGridDataProvider dataControllerWrapper;
+		readonly IDataGridDataProvider dataProvider;
 		GridColumnCollection columns;
 		protected GridColumnCollection Columns {
 			get => columns;
@@ -33,7 +33,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		protected bool IsProcessing { get; set; }
 		public GridColumn GroupColumn { get; private set; }
 		public SortingColumnManager(IDataGridDataProvider dataProvider) {
-			this.dataControllerWrapper = dataProvider;
+			this.dataProvider = dataProvider;
 			IsProcessing = false;
 		}
 		/// <summary>
@@ -43,7 +43,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		void SetColumnPropertyAccessor(GridColumn column) {
 			if(column.UnboundType != UnboundDataType.Default)
 				return;
-			var columnInfo = dataControllerWrapper.GetDataColumnInfo(column.FieldName);
+			var columnInfo = dataProvider.GetDataColumnInfo(column.FieldName);
 			if(columnInfo == null)
 				return;
 			column.FieldType = columnInfo.GetDataType();
@@ -114,7 +114,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		void OnColumnsCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
 			// The layout lock brackets the whole pass so the grid does not relayout for each
 			// column change.
-			dataControllerWrapper.LockLayoutUpdate();
+			dataProvider.LockLayoutUpdate();
 			switch(e.Action) {
 				case NotifyCollectionChangedAction.Add:
 				case NotifyCollectionChangedAction.Replace:
@@ -129,7 +129,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 					ProcessGroupAndSort(null, true);
 					break;
 			}
-			dataControllerWrapper.UnlockLayoutUpdate();
+			dataProvider.UnlockLayoutUpdate();
 		}
 		internal void SubscribeColumnsEvents() {
 			if(Columns == null)
@@ -149,7 +149,7 @@ namespace DevExpress.Maui.DataGrid.Internal {
 		}
 		public void GroupAndSortData() {
 			if(!IsProcessing)
-				dataControllerWrapper.GroupAndSortData(GetSortColumns());
+				dataProvider.GroupAndSortData(GetSortColumns());
 		}
 		/// <summary>
 		/// Field types are resolved for every column before the first pass. When canProcess is

@@ -39,7 +39,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 			if(data == null) {
 				return null;
 			}
-			return new GroupInfo(data?.GroupText, data.Summary, data.IsCollapsed);
+			return new GroupInfo(data.GroupText, data.Summary, data.IsCollapsed);
 		}
 		/// <summary>
 		/// Multiple summaries for a column are joined with newlines. Returns null when there are
@@ -50,11 +50,11 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 			if(summaries == null || summaries.Length == 0)
 				return null;
 
-			var format = summaries[0];
+			var text = summaries[0];
 			for(int i = 1; i < summaries.Length; i++) {
-				format += $"\n{summaries[i]}";
+				text += $"\n{summaries[i]}";
 			}
-			return format;
+			return text;
 		}
 		public bool IsGroupRow(int rowIndex) {
 			return dataProvider.IsGroupRow(rowIndex);

@@ -6,10 +6,8 @@ using DevExpress.Maui.Core;
 using DevExpress.Maui.Core.Android.Internal;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using DataGridThickness = Microsoft.Maui.Thickness;
 using GridLength = DevExpress.Android.Grid.Models.GridLength;
 using LineBreakMode = DevExpress.Android.Grid.Models.LineBreakMode;
-using XamarinTextAlignment = Microsoft.Maui.TextAlignment;
 
 namespace DevExpress.Maui.DataGrid.Android.Internal
 {
@@ -139,19 +137,19 @@ namespace DevExpress.Maui.DataGrid.Android.Internal
             // the affix decorations and nothing more.
             if (gridColumn is TextColumn gridColumnWithAffixes)
             {
-                double affinFontSize = gridColumnWithAffixes.GetActualAffixFontSize();
-                string affinFontFamily = gridColumnWithAffixes.GetActualAffixFontFamily();
-                FontAttributes affinFontAttributes = gridColumnWithAffixes.GetActualAffixFontAttributes();
-                Microsoft.Maui.Graphics.Color affinColor = gridColumnWithAffixes.GetActualAffixColor();
-                Microsoft.Maui.Font affinFont = Microsoft.Maui.Font.OfSize(affinFontFamily, affinFontSize).WithAttributes(affinFontAttributes);
+                double affixFontSize = gridColumnWithAffixes.GetActualAffixFontSize();
+                string affixFontFamily = gridColumnWithAffixes.GetActualAffixFontFamily();
+                FontAttributes affixFontAttributes = gridColumnWithAffixes.GetActualAffixFontAttributes();
+                Microsoft.Maui.Graphics.Color affixColor = gridColumnWithAffixes.GetActualAffixColor();
+                Microsoft.Maui.Font affixFont = Microsoft.Maui.Font.OfSize(affixFontFamily, affixFontSize).WithAttributes(affixFontAttributes);
 
-                nativeAppearance.AffixTypeface = affinFont.ConvertToTypeface(gridView);
-                nativeAppearance.AffixColor = affinColor.DXToNative();
+                nativeAppearance.AffixTypeface = affixFont.ConvertToTypeface(gridView);
+                nativeAppearance.AffixColor = affixColor.DXToNative();
                 nativeAppearance.AffixIndent = (int)context.DXToPixels(gridColumnWithAffixes.AffixIndent);
 
                 // The main text keeps the cell font size set earlier; only the affixes use the
                 // affix font size.
-                nativeAppearance.AffixTextSize = (float)affinFontSize;
+                nativeAppearance.AffixTextSize = (float)affixFontSize;
                 nativeAppearance.SuffixText = gridColumnWithAffixes.Suffix;
                 nativeAppearance.PrefixText = gridColumnWithAffixes.Prefix;
                 // The 'as' cast yields null when Mask holds anything other than a string.
@@ -185,17 +183,17 @@ namespace DevExpress.Maui.DataGrid.Android.Internal
         /// <summary>
         /// Start and Center map directly; every other value, including End, maps to End.
         /// </summary>
-        public static ContentAlignment ToContentAlignment(XamarinTextAlignment contentAlignment)
+        public static ContentAlignment ToContentAlignment(TextAlignment contentAlignment)
         {
-            return (contentAlignment == XamarinTextAlignment.Start)
+            return (contentAlignment == TextAlignment.Start)
                 ? ContentAlignment.Start
-                : (contentAlignment == XamarinTextAlignment.Center ? ContentAlignment.Center : ContentAlignment.End);
+                : (contentAlignment == TextAlignment.Center ? ContentAlignment.Center : ContentAlignment.End);
         }
         /// <summary>
         /// Android Rect arguments run left, top, right, bottom, matching the Thickness sides; each
         /// side is converted on its own, so a 1.5 unit side at density 2 becomes 3 pixels.
         /// </summary>
-        public static Rect ToRect(Context context, DataGridThickness thickness)
+        public static Rect ToRect(Context context, Thickness thickness)
         {
             return new Rect((int)context.DXToPixels(thickness.Left),
                 (int)context.DXToPixels(thickness.Top),
@@ -277,9 +275,9 @@ namespace DevExpress.Maui.DataGrid.Android.Internal
         /// <summary>
         /// Returns the value unchanged; the padding lines call it so they read the same way.
         /// </summary>
-        public static DataGridThickness ToThickness(this DataGridThickness onIdiom)
+        public static Thickness ToThickness(this Thickness thickness)
         {
-            return onIdiom;
+            return thickness;
         }
     }
 }

@@ -12,11 +12,11 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 	/// the shared DataGridView.
 	/// </summary>
 	public class GridAction : Java.Lang.Object, DevExpress.Android.Grid.Providers.IGridAction {
-		DataGridView GridControl { get; }
+		DataGridView Grid { get; }
 		Context context;
-		public GridAction(DataGridView gridControl, Context context) {
-			Guard.ArgumentNotNull(gridControl, "gridControl");
-			this.GridControl = gridControl;
+		public GridAction(DataGridView grid, Context context) {
+			Guard.ArgumentNotNull(grid, "grid");
+			this.Grid = grid;
 			this.context = context;
 		}
 
@@ -30,10 +30,10 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 				 DataGridElement.TotalSummary;
 		}
 		public void PullTeRefresh() {
-			GridControl.StartPullToRefresh();
+			Grid.StartPullToRefresh();
 		}
 		public void LoadMore() {
-			GridControl.StartLoadMore();
+			Grid.StartLoadMore();
 		}
 		public void CellTap(GridElement gridElement, int rowVisibleIndex, int columnIndex) {
 			var element = ToForms(gridElement);
@@ -41,34 +41,34 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 			// that index are still forwarded.
 			if(rowVisibleIndex == int.MinValue && element == DataGridElement.Row)
 				return;
-			GridControl.ElementTap(rowVisibleIndex, columnIndex, element);
+			Grid.ElementTap(rowVisibleIndex, columnIndex, element);
 		}
 		public void CellTapConfirmed(GridElement gridElement, int rowVisibleIndex, int columnIndex) {
-			GridControl.ElementTapConfirmed(rowVisibleIndex, columnIndex, ToForms(gridElement));
+			Grid.ElementTapConfirmed(rowVisibleIndex, columnIndex, ToForms(gridElement));
 		}
 		public void CellDoubleTap(GridElement gridElement, int rowVisibleIndex, int columnIndex) {
-			GridControl.ElementDoubleTap(rowVisibleIndex, columnIndex, ToForms(gridElement));
+			Grid.ElementDoubleTap(rowVisibleIndex, columnIndex, ToForms(gridElement));
 		}
 		public void CellLongPress(GridElement gridElement, int rowVisibleIndex, int columnIndex) {
-			GridControl.ElementLongPress(rowVisibleIndex, columnIndex, ToForms(gridElement));
+			Grid.ElementLongPress(rowVisibleIndex, columnIndex, ToForms(gridElement));
 		}
 		public bool CanLoadMore() {
-			return GridControl.CanLoadMoreExecute();
+			return Grid.CanLoadMoreExecute();
 		}
 		public bool CanPullToRefresh() {
-			return GridControl.CanPullToRefreshExecute();
+			return Grid.CanPullToRefreshExecute();
 		}
 		public bool CloseEditor(bool applyChanges) {
-			return GridControl.CloseEditor(applyChanges);
+			return Grid.CloseEditor(applyChanges);
 		}
 		public bool CanDragRow(int index) {
-			return GridControl.CanDragRow(index);
+			return Grid.CanDragRow(index);
 		}
 		public bool CanDropRow(int sourceIndex, int targetIndex) {
-			return GridControl.CanDropRow(sourceIndex, targetIndex);
+			return Grid.CanDropRow(sourceIndex, targetIndex);
 		}
 		public void DropRow(int sourceIndex, int targetIndex) {
-			GridControl.Drop(sourceIndex, targetIndex);
+			Grid.Drop(sourceIndex, targetIndex);
 		}
 		/// <summary>
 		/// Syncs the IsSelected flag on a templated cell's CellData. Views that are not containers,
@@ -81,19 +81,19 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 			var cellData = container.Element.BindingContext as CellData;
 			if(cellData == null)
 				return;
-			var rowHandle = GridControl.GetRowHandleByVisibleIndex(rowVisibleIndex);
-			cellData.IsSelected = GridControl.SelectedRowHandle == rowHandle;
+			var rowHandle = Grid.GetRowHandleByVisibleIndex(rowVisibleIndex);
+			cellData.IsSelected = Grid.SelectedRowHandle == rowHandle;
 		}
 		/// <summary>
 		/// swipeItemIndex indexes straight into the start or end swipe items, so it must be in
 		/// range for the chosen side.
 		/// </summary>
 		public bool SwipeButtonShowing(bool leadingSwipe, int rowIndex, int swipeItemIndex) {
-			var items = leadingSwipe ? GridControl.StartSwipeItems : GridControl.EndSwipeItems;
+			var items = leadingSwipe ? Grid.StartSwipeItems : Grid.EndSwipeItems;
 			var swipeItem = items[swipeItemIndex];
-			var handle = GridControl.GetRowHandleByVisibleIndex(rowIndex);
-			var rowItem = GridControl.GetRowItem(handle);
-			return GridControl.RaiseSwipeItemShowing(swipeItem, handle, rowItem, leadingSwipe);
+			var handle = Grid.GetRowHandleByVisibleIndex(rowIndex);
+			var rowItem = Grid.GetRowItem(handle);
+			return Grid.RaiseSwipeItemShowing(swipeItem, handle, rowItem, leadingSwipe);
 		}
 	}
 }

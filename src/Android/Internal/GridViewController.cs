@@ -277,26 +277,26 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 			if (context == null)
 				return null;
 
-			Microsoft.Maui.Controls.Compatibility.Platform.Android.IImageSourceHandler returnValue = null;
+			Microsoft.Maui.Controls.Compatibility.Platform.Android.IImageSourceHandler handler = null;
 			if (imageSource is FileImageSource) {
 				// A file name that is not on disk is looked up as an Android drawable resource
 				// instead.
 				if (System.IO.File.Exists((imageSource as FileImageSource).File)) {
-					returnValue = new Microsoft.Maui.Controls.Compatibility.Platform.Android.FileImageSourceHandler();
+					handler = new Microsoft.Maui.Controls.Compatibility.Platform.Android.FileImageSourceHandler();
 				} else {
 					return Microsoft.Maui.Controls.Compatibility.Platform.Android.ResourceManager.GetDrawable(context, (imageSource as FileImageSource).File);
 				}
 			} else if (imageSource is StreamImageSource) {
-				returnValue = new Microsoft.Maui.Controls.Compatibility.Platform.Android.StreamImagesourceHandler();
+				handler = new Microsoft.Maui.Controls.Compatibility.Platform.Android.StreamImagesourceHandler();
 			} else if (imageSource is UriImageSource) {
-				returnValue = new Microsoft.Maui.Controls.Compatibility.Platform.Android.ImageLoaderSourceHandler();
+				handler = new Microsoft.Maui.Controls.Compatibility.Platform.Android.ImageLoaderSourceHandler();
 			} else if (imageSource is FontImageSource) {
-				returnValue = new FontImageSourceHandlerWithMauiContextFix(mauiContext);
+				handler = new FontImageSourceHandlerWithMauiContextFix(mauiContext);
 			}
 
-			if (returnValue != null) {
+			if (handler != null) {
 				var resources = context.Resources;
-				var bitmap = await returnValue.LoadImageAsync(imageSource, context);
+				var bitmap = await handler.LoadImageAsync(imageSource, context);
 				return new BitmapDrawable(resources, bitmap);
 			}
 
@@ -345,7 +345,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 
 						bitmap = Bitmap.CreateBitmap(width, height, Bitmap.Config.Argb8888);
 						using (Canvas canvas = new Canvas(bitmap)) {
-							canvas.DrawText(fonttarget.Glyph, 0, (int)baseline, paint);
+							canvas.DrawText(fonttarget.Glyph, 0, baseline, paint);
 						}
 					}
 				}

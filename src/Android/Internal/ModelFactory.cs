@@ -30,7 +30,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 			}
 			return viewInfos;
 		}
-		public static GridControlModel GetModel(DataGridView formsGrid, GridControl gridView, Context context) {
+		public static GridControlModel GetModel(DataGridView formsGrid, GridControl nativeGrid, Context context) {
 			var swipeButtons = SwipeHelper.CreateSwipeButtonModels(formsGrid, context);
 			// The grid itself is passed as the cell data provider for the main grid's column
 			// models.

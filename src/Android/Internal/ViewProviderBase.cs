@@ -17,13 +17,13 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
 
         protected readonly Context context;
         protected readonly DataGridView dataGridView;
-        protected readonly FreeTemplatedViewsCache tempatedViewsCache;
+        protected readonly FreeTemplatedViewsCache templatedViewsCache;
         DataTemplate? defaultTemplate;
 
         public ViewProviderBase(Context context, DataGridView dataGridView) {
             this.context = context;
             this.dataGridView = dataGridView;
-            this.tempatedViewsCache = DevExpress.Maui.DataGrid.Internal.DataGridViewHandler.GetFreeTemplatedViewsCache(dataGridView);
+            this.templatedViewsCache = DevExpress.Maui.DataGrid.Internal.DataGridViewHandler.GetFreeTemplatedViewsCache(dataGridView);
         }
 
         protected virtual DataTemplate DefaultTemplate {
@@ -48,7 +48,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
         /// </summary>
         protected void RecycleViewCore(global::Android.Views.View view) {
             DXGridViewContainer container = (DXGridViewContainer)view;
-            tempatedViewsCache.PutFreeView(container.Template, container);
+            templatedViewsCache.PutFreeView(container.Template, container);
             ((global::Android.Views.View)container).RemoveFromParent();
         }
         protected global::Android.Views.View GetContainer(DataTemplate dataTemplate, CellData bindingContext) {
@@ -62,7 +62,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
             DXGridViewContainer? result;
             // A reused container gets a new BindingContext only when it differs, which avoids
             // rebinding unchanged cells.
-            if(tempatedViewsCache.TryGetFreeView(template!, out result)) {
+            if(templatedViewsCache.TryGetFreeView(template!, out result)) {
                 if(result.Element.BindingContext != bindingContext)
                     result.Element.BindingContext = bindingContext;
                 return result;
@@ -82,14 +82,14 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
         /// the default label's binding context; the callers pass the cell value as text. The fetched
         /// container takes the recycled one's place in its parent.
         /// </summary>
-        protected void UpdateContentCore(DXGridViewContainer container, DataTemplate dataTemplate, object? bindingContext, Func<object?, object?> getBindingContectIfTemplateNull, int rowIndex) {
+        protected void UpdateContentCore(DXGridViewContainer container, DataTemplate dataTemplate, object? bindingContext, Func<object?, object?> getBindingContextIfTemplateNull, int rowIndex) {
             var parent = container.Parent as ViewGroup;
             if(dataTemplate is DataTemplateSelector) {
                 RecycleViewCore(container);
             }
             DataTemplate selectedTemplate = dataTemplate.SelectTemplate(bindingContext, this.dataGridView);
             if(selectedTemplate == null) {
-                bindingContext = getBindingContectIfTemplateNull(bindingContext);
+                bindingContext = getBindingContextIfTemplateNull(bindingContext);
             }
             if(dataTemplate is DataTemplateSelector) {
                 container = GetTemplatedView(selectedTemplate, null);
