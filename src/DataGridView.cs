@@ -376,8 +376,7 @@ namespace DevExpress.Maui.DataGrid {
         private bool RaiseEditorShowing(int rowHandle, string fieldName) {
             if(EditorShowing == null) return true;
             try {
-                var editorItem = GetRowItem(rowHandle);
-                EditorShowingEventArgs.Set(rowHandle, fieldName, editorItem);
+                EditorShowingEventArgs.Set(rowHandle, fieldName, GetRowItem(rowHandle));
                 EditorShowing.Invoke(this, EditorShowingEventArgs);
                 return !EditorShowingEventArgs.Cancel;
             } finally {

@@ -32,11 +32,10 @@ namespace DevExpress.Maui.DataGrid {
             // On Android the save label is shown as a glyph in a font icon, coloured for the
             // current light or dark theme; on iOS it is plain toolbar text.
             if(ON.Android) {
-                FontImageSource saveMaterialFontImageSource = new FontImageSource {
+                ToolbarSaveItem.IconImageSource = new FontImageSource {
                     Glyph = GetLocalizedString(),
                     Color = Application.Current.RequestedTheme == AppTheme.Light ? Colors.Black : Colors.White
                 };
-                ToolbarSaveItem.IconImageSource = saveMaterialFontImageSource;
             }
             else if(ON.iOS) {
                 ToolbarSaveItem.Text = GetLocalizedString();
@@ -126,9 +125,9 @@ namespace DevExpress.Maui.DataGrid {
         /// </summary>
         void OnDataFormViewValidateForm(object sender, DataFormValidationEventArgs e) {
             var writableValues = FilterWritableValues(e.NewValues);
-            if(!ValidateAllWritableProperties((IReadOnlyDictionary<string, object>)writableValues, e))
+            if(!ValidateAllWritableProperties(writableValues, e))
                 return;
-            EditFormValidationEventArgs args = RaiseValidateForm((IReadOnlyDictionary<string, object>)writableValues, ViewModel.Item);
+            EditFormValidationEventArgs args = RaiseValidateForm(writableValues, ViewModel.Item);
             // Replaces any HasErrors value from earlier handlers with the result of the form
             // check.
             e.HasErrors = args.Errors.Any();

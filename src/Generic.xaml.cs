@@ -17,8 +17,7 @@ namespace DevExpress.Maui.DataGrid {
 			Add("GridFixedColumnSeparatorWidth", 1.0);
 			Add("GridVerticalLineThickness", 1.0);
 			Add("GridBorderThickness", new Thickness(0));
-			// The cast keeps the stored value a double, like the other widths.
-			Add("SwipeButtonWidth", (double)100);  
+			Add("SwipeButtonWidth", 100.0);
 			Add("SwipeButtonFontSize", FontSizeDefaultValue.Value());  
 			Add("SwipeButtonFontAttributes", FontAttributes.None);
 			Add("SwipeButtonTextDecorations", TextDecorations.None);

@@ -106,8 +106,7 @@ namespace DevExpress.Maui.DataGrid {
                 numericEditor.ValueChanged += new WeakEventHandler<NumberColumn, EventArgs, EventHandler>(this, (x, s, e) => x.OnEditorValueChanged((VisualElement)s), (wh, x) => ((NumericEdit)x).ValueChanged -= wh.Handler, wh => new EventHandler(wh.OnEvent)).Handler;
         }
         internal override object GetEditValue(VisualElement editableView) {
-            NumericEdit numericEdit = (NumericEdit)editableView;
-            return numericEdit.Value;
+            return ((NumericEdit)editableView).Value;
         }
         internal override void UpdateEditableViewContent(VisualElement editableView, object value) {
             // Any value goes through ToString and decimal.TryParse in the current culture. For
@@ -119,8 +118,7 @@ namespace DevExpress.Maui.DataGrid {
                     return outValue;
                 return null;
             }
-            var numericValue = GetDecimalValue(value?.ToString());
-            ((NumericEdit)editableView).Value = numericValue;
+            ((NumericEdit)editableView).Value = GetDecimalValue(value?.ToString());
         }
         internal override void OnOpenEditableView(VisualElement editableView) {
             // The first focusable element inside the editor gets focus as soon as the editable

@@ -12,7 +12,7 @@ namespace DevExpress.Maui.DataGrid {
         /// Row handle that marks the auto-filter row; GetEditTemplate compares against it to choose
         /// the filter templates instead of the row templates.
         /// </summary>
-        const int AutoFilterRowHandle = -2147483647;
+        const int AutoFilterRowHandle = DataGridView.AutoFilterRowHandle;
 
         /// <summary>
         /// Each template property change raises RaiseAfterPropertyChanged with the property name so
@@ -101,8 +101,7 @@ namespace DevExpress.Maui.DataGrid {
             }
         }
         internal override object GetEditValue(VisualElement editableView) {
-            TextEditBase textEdit = (TextEditBase)editableView;
-            return textEdit.Text;
+            return ((TextEditBase)editableView).Text;
         }
         internal override void UpdateEditableViewContent(VisualElement editableView, object value) {
             ((TextEditBase)editableView).Text = value?.ToString();

@@ -143,8 +143,7 @@ namespace DevExpress.Maui.DataGrid {
             }
         }
         internal override object GetEditValue(VisualElement editableView) {
-            TextEditBase textEdit = (TextEditBase)editableView;
-            return textEdit.Text;
+            return ((TextEditBase)editableView).Text;
         }
         /// <summary>
         /// A null value clears the text. Any other value is shown via ToString, so formatting is

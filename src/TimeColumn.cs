@@ -107,10 +107,8 @@ namespace DevExpress.Maui.DataGrid {
 			// Anything that is neither null nor DateTime is cast to TimeSpan, so other value types
 			// throw InvalidCastException.
 			if(value == null) timeEditor.Time = null;
-			else if(value is DateTime) {
-				var date = (DateTime)value;
-				timeEditor.Time = date;
-			} else timeEditor.TimeSpan = (TimeSpan)value;
+			else if(value is DateTime) timeEditor.Time = (DateTime)value;
+			else timeEditor.TimeSpan = (TimeSpan)value;
 		}
 		internal override void Accept(IGridColumnVisitor visitor) {
 			visitor.Visit(this);

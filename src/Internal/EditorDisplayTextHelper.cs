@@ -38,11 +38,11 @@ namespace DevExpress.Maui.DataGrid.Internal {
             // or otherwise as "02:05 PM", with the designator taken from the current culture.
             DateTime? dateTime = value as DateTime?;
             if(value is TimeSpan) {
-                dateTime = DevExpress.Maui.Editors.DateTimeConverter.TimeFromTimeSpan(((TimeSpan)value));
+                dateTime = DevExpress.Maui.Editors.DateTimeConverter.TimeFromTimeSpan((TimeSpan)value);
             }
             if(dateTime != null) {
                 string format = EditorsHelper.GetIs24HourFormat(timeColumn.TimeFormatMode) ? "HH:mm" : "hh:mm tt";
-                return ((DateTime)dateTime).ToString(format);
+                return dateTime.Value.ToString(format);
             }
             return value.ToString();
         }

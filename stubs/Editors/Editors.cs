@@ -115,7 +115,7 @@ namespace DevExpress.Maui.Editors {
 	public class DateEdit : EditBase {
 		public static readonly BindableProperty DateProperty = BindableProperty.Create(nameof(Date), typeof(DateTime?), typeof(DateEdit), null,
 			propertyChanged: (b, o, n) => ((DateEdit)b).DateChanged?.Invoke(b, EventArgs.Empty),
-			coerceValue: (b, v) => v == null ? null : (DateTime?)Clamp((DateTime)v, ((DateEdit)b).MinDate, ((DateEdit)b).MaxDate));
+			coerceValue: (b, v) => v == null ? null : Clamp((DateTime)v, ((DateEdit)b).MinDate, ((DateEdit)b).MaxDate));
 		bool isPickerShown;
 		public DateTime? Date {
 			get => (DateTime?)GetValue(DateProperty);

@@ -110,7 +110,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
         /// Row handle reserved for the auto-filter row. Edits made there set the column's filter
         /// rather than writing a cell value.
         /// </summary>
-        const int AutoFilterRowHandle = -2147483647;
+        const int AutoFilterRowHandle = DataGridView.AutoFilterRowHandle;
         protected readonly ICellDataProvider dataProvider;
         readonly TemplateColumn gridColumn;
         protected Java.Lang.IRunnable requestUpdateRunnable;
@@ -169,7 +169,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
         }
     }
     public class XamarinEditViewProvider : ViewProviderBase, IEditViewProvider {
-        const int AutoFilterRowHandle = -2147483647;
+        const int AutoFilterRowHandle = DataGridView.AutoFilterRowHandle;
         GridColumn gridColumn;
         Microsoft.Maui.Controls.VisualElement editor, autoFilterEditor;
 
@@ -200,8 +200,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
             } else {
                 this.editor = editor;
             }
-            var result = new DXGridViewContainer(this.context, editor, null);
-            return result;
+            return new DXGridViewContainer(this.context, editor, null);
         }
         public void Open(bool isTapInCell, int rowIndex) {
             var editor = GetActualEditor(rowIndex);
@@ -217,7 +216,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
                         else if(checkEdit.IsChecked == false) checkEdit.IsChecked = true;
                         else checkEdit.IsChecked = false;
                     }
-                    else checkEdit.IsChecked = ( (checkEdit.IsChecked != true) ? true : false );
+                    else checkEdit.IsChecked = checkEdit.IsChecked != true;
                 }
             }
         }

@@ -49,7 +49,7 @@ namespace DevExpress.Maui.DataGrid.Android.Internal {
         protected void RecycleViewCore(global::Android.Views.View view) {
             DXGridViewContainer container = (DXGridViewContainer)view;
             templatedViewsCache.PutFreeView(container.Template, container);
-            ((global::Android.Views.View)container).RemoveFromParent();
+            container.RemoveFromParent();
         }
         protected global::Android.Views.View GetContainer(DataTemplate dataTemplate, CellData bindingContext) {
             DataTemplate selectedTemplate = dataTemplate.SelectTemplate(bindingContext, dataGridView);
