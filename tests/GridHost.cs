@@ -7,6 +7,7 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Hosting;
 using Microsoft.Maui.Platform;
+using System.Runtime.CompilerServices;
 
 // The grid, like every MAUI view, runs on one UI thread; so do the tests, one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,8 +25,10 @@ static class GridHost {
 		builder.Services.AddSingleton(new Android.Content.Context());
 		return builder.Build();
 	}
+	// A child holds its parent only weakly, so each page is kept for as long as its grid lives.
+	static readonly ConditionalWeakTable<DataGridView, ContentPage> pages = new();
 	public static GridControl Connect(DataGridView grid) {
-		_ = new ContentPage { Content = grid };
+		pages.Add(grid, new ContentPage { Content = grid });
 		return (GridControl)grid.ToHandler(new MauiContext(app.Services)).PlatformView;
 	}
 	public static (DataGridView grid, GridControl native) Create(object items, params GridColumn[] columns) {
